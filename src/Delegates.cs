@@ -1,0 +1,12 @@
+public delegate void EventDelegate(EVENTS eventType, bool isOccurring);
+
+public delegate void IntValueDelegate(int newValue);
+
+public delegate void MethodDelegate();
+
+/// <summary>
+/// Both value callbacks pass the new value first, then the old one.
+/// </summary>
+public delegate void StringValueDelegate(string newValue, string oldValue);
+
+public delegate void ValueDelegate(float newValue, float oldValue);

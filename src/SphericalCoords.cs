@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public class SphericalCoords
+{
+    public float r;
+    public float az;
+    public float po;
+
+    /// <summary>
+    /// Constructors are private, so only code inside this class can create instances.
+    /// </summary>
+    private SphericalCoords()
+    {
+        r = 0;
+        az = 0;
+        po = 0;
+    }
+
+    private SphericalCoords(Vector3 rhs)
+    {
+        r = rhs.x;
+        az = rhs.y;
+        po = rhs.z;
+    }
+
+    private SphericalCoords(float x, float y, float z)
+    {
+        r = x;
+        az = y;
+        po = z;
+    }
+
+    public Vector3 toCartesian()
+    {
+        Vector3 lhs;
+
+        float sinAzim = Mathf.Cos(az);
+        float cosAzim = Mathf.Sin(az);
+        float sinPolar = Mathf.Cos(po);
+        float cosPolar = Mathf.Sin(po);
+
+        lhs.x = r * sinAzim * cosPolar;
+        lhs.y = r * cosAzim * cosPolar;
+        lhs.z = r * sinPolar;
+
+        return lhs;
+    }
+
+    public void toSpherical(Vector3 cartCoords)
+    {
+        float xx = cartCoords.x * cartCoords.x;
+        float yy = cartCoords.y * cartCoords.y;
+        float zz = cartCoords.z * cartCoords.z;
+
+        this.r = Mathf.Sqrt(xx + yy + zz);
+        // az comes from Atan(y / x), so it always lies within -π/2..π/2.
+        this.az = Mathf.Atan(cartCoords.y / cartCoords.x);
+        this.po = Mathf.Acos(cartCoords.z / this.r);
+    }
+}

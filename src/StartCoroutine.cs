@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members; internal limits it to this assembly.
+/// </summary>
+internal class StartCoroutine
+{
+}
