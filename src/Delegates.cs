@@ -1,3 +1,15 @@
+using UnityEngine;
+
+public delegate void BasicDelegate();
+
+public delegate void BoolArrayDelegate(bool[] newValue);
+
+public delegate void BoolArrayWithOldDelegate(bool[] newValue, bool[] oldValue);
+
+public delegate void BoolDelegate(bool value);
+
+public delegate void ColorValueDelegate(Color newValue);
+
 public delegate void EventDelegate(EVENTS eventType, bool isOccurring);
 
 public delegate void IntValueDelegate(int newValue);

@@ -1,3 +1,55 @@
+public enum Conditional
+{
+    Greater,
+    Less,
+}
+
+public enum DpadDirection
+{
+    Up,
+    Down,
+    Left,
+    Right,
+}
+
+public enum ENEMY
+{
+    None,
+    Player,
+    Greeblet,
+    Rollie,
+    Wurm,
+    Spidder,
+    Mech,
+}
+
+public enum EVENTS
+{
+    Meteors,
+    MatingSeason,
+    Infestation,
+    HuntingSeason,
+}
+
+public enum EVENTSTAGE
+{
+    Start,
+    Early,
+    MidEarly,
+    Middle,
+    MidLate,
+    Late,
+    Doom,
+}
+
+public enum EaseTypes
+{
+    linear,
+    easeInBounce,
+    easeOutBounce,
+    easeInOutBounce,
+}
+
 /// <summary>
 /// Numbering starts at 1, giving Message 1, Error 2, All 3; default(ErrorLevel) is 0, which names
 /// no level.

@@ -128,7 +128,7 @@ public class FinalSM : InputBase
             {
                 return;
             }
-            if (SMUtils.CheckForTargets(gameObject, out vecToTarget, SensingDistance, Targets))
+            if (SMUtils.CheckForTargets(gameObject, ref vecToTarget, SensingDistance, Targets))
             {
                 ChangeCurrentState(FinalStates.RunTowards);
             }
@@ -169,7 +169,7 @@ public class FinalSM : InputBase
         }
 
         // Distances are compared squared: attackDist 2 means sqrMagnitude below 4.
-        if (SMUtils.CheckForTargets(gameObject, out vecToTarget, SensingDistance, Targets))
+        if (SMUtils.CheckForTargets(gameObject, ref vecToTarget, SensingDistance, Targets))
         {
             //runs to player
             if (vecToTarget.sqrMagnitude < attackDist * attackDist)
@@ -220,7 +220,7 @@ public class FinalSM : InputBase
         {
             // After the pause, Attack is entered if the target is within SensingDistance; it need
             // not be within attackDist.
-            if (SMUtils.CheckForTargets(gameObject, out vecToTarget, SensingDistance, Targets))
+            if (SMUtils.CheckForTargets(gameObject, ref vecToTarget, SensingDistance, Targets))
             {
                 ChangeCurrentState(FinalStates.Attack);
             }

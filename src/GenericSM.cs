@@ -140,7 +140,7 @@ public class GenericSM : InputBase
                 Movement = RandomMoveDirection;
                 SMUtils.CheckForward(gameObject, ForwardCheckDistance);
             }
-            if (SMUtils.CheckForTargets(gameObject, out vecToTarget, SensingDistance, Targets))
+            if (SMUtils.CheckForTargets(gameObject, ref vecToTarget, SensingDistance, Targets))
             {
                 ChangeCurrentState(GenericStates.RunTowards);
             }
@@ -161,7 +161,7 @@ public class GenericSM : InputBase
             return;
         }
 
-        if (SMUtils.CheckForTargets(gameObject, out vecToTarget, SensingDistance, Targets))
+        if (SMUtils.CheckForTargets(gameObject, ref vecToTarget, SensingDistance, Targets))
         {
             //runs to player
             if (vecToTarget.sqrMagnitude < attackDist * attackDist)

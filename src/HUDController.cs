@@ -720,11 +720,7 @@ public class HUDController : MonoBehaviour
         }
         
         
-        /// <summary>
-        /// The parameter order here is old then new, while UpdateHealth and UpdateShield take
-        /// current then old; the subscription decides which value arrives in which slot.
-        /// </summary>
-        private void UpdateHeat(float oldValue_, float newValue_)
+        private void UpdateHeat(float newValue_, float oldValue_)
         {
             //Calculate the normalized value (0.0 - 1.0f)
             float Normalized = newValue_ / Heat_Slider.maxValue;
@@ -738,7 +734,7 @@ public class HUDController : MonoBehaviour
         }
         
         
-        private void UpdateCharge(float oldValue_, float newValue_)
+        private void UpdateCharge(float newValue_, float oldValue_)
         {            
             //Only animate Charge Slider if on the Chaingun or RailCannon
             if(Charge_Slider.gameObject.activeSelf)

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// All fields share offset zero, so writing one member overwrites the others; read back only the
-/// member that was stored.
+/// The value fields share offset zero, so writing one overwrites the others; read back only the
+/// member that was stored. GameObject_ has an offset of its own past them.
 /// </summary>
 [StructLayout(LayoutKind.Explicit)]
 public struct GenericData
@@ -15,7 +15,7 @@ public struct GenericData
 	public float Float_;
 	[FieldOffset(0)]
 	public Vector3 Vector3_;
-	[FieldOffset(0)]
+	[FieldOffset(16)]
 	public GameObject GameObject_;
 
 	/// <summary>

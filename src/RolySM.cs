@@ -97,7 +97,7 @@ public class RolySM : InputBase
                 Movement = RandomMoveDirection;
                 SMUtils.CheckForward(gameObject, ForwardCheckDistance);
             }
-            if (SMUtils.CheckForTargets(gameObject, out vecToTarget, SensingDistance, Targets))
+            if (SMUtils.CheckForTargets(gameObject, ref vecToTarget, SensingDistance, Targets))
             {
                 ChangeCurrentState(SpiderStates.RunTowards);
             }

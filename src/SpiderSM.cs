@@ -129,7 +129,7 @@ public class SpiderSM : InputBase
                 Movement = RandomMoveDirection;
                 SMUtils.CheckForward(gameObject, ForwardCheckDistance);
             }
-            if (SMUtils.CheckForTargets(gameObject, out vecToTarget, SensingDistance, Targets))
+            if (SMUtils.CheckForTargets(gameObject, ref vecToTarget, SensingDistance, Targets))
             {
                 ChangeCurrentState(SpiderStates.RunTowards);
             }
@@ -159,7 +159,7 @@ public class SpiderSM : InputBase
 
        
 
-        if (SMUtils.CheckForTargets(gameObject, out vecToTarget, SensingDistance, Targets))
+        if (SMUtils.CheckForTargets(gameObject, ref vecToTarget, SensingDistance, Targets))
         {
             // Counts down only while a target is sensed.
             redirTimer -= Time.deltaTime;
@@ -208,7 +208,7 @@ public class SpiderSM : InputBase
 
         // The return value is ignored. Only vecToTarget is wanted, captured once and used for
         // facing throughout the lunge.
-        SMUtils.CheckForTargets(gameObject, out vecToTarget, SensingDistance, Targets);
+        SMUtils.CheckForTargets(gameObject, ref vecToTarget, SensingDistance, Targets);
     }
     private void UpdateSideLunge()
     {

@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public enum SHOOTSTYLES {
-  Laser,
-  Projectile,
-  Sticky,
-}
-
 /// <summary>
 /// Holds one weapon's stats. The Randomness Parameters group sets how far RandomizeStats may move
 /// each stat and how much Value shifts for each unit of change.

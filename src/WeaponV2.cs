@@ -108,7 +108,7 @@ public class WeaponV2 : MonoBehaviour
             aimDest = aimTrans.position + aimTrans.up *
                 aimTrans.GetComponent<CapsuleCollider>().center.y;
             closestDist = (aimTrans.position - coneTrans.position).sqrMagnitude;
-            if (aimTrans.GetComponent<Health>().EnemyType == Health.Enemy_Type.Mech)
+            if (aimTrans.GetComponent<Health>().EnemyType == ENEMY.Mech)
             {
                 foreach (Image cHair in Reticle)
                     cHair.color = Color.green;

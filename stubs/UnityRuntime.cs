@@ -1,0 +1,277 @@
+// Plain stand-in for Unity's runtime services, written for this project: time, input fed by the host,
+// logging, scene loading, resources, and components (camera, renderers, audio, animator, particles,
+// navigation) that only record what they are told.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class SerializeField : Attribute { }
+    public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+    }
+
+    public static class Time
+    {
+        public static float time { get; internal set; }
+        public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
+        public static float unscaledTime { get; internal set; }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; internal set; }
+        internal static void Reset() { time = deltaTime = unscaledDeltaTime = unscaledTime = 0; timeScale = 1; frameCount = 0; }
+    }
+
+    public enum KeyCode
+    {
+        None, Backspace, Tab, Return, Escape, Space, Minus, Alpha0, Alpha1, Alpha2, Alpha3,
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadPlus, KeypadMinus, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, LeftControl,
+    }
+
+    /// <summary>Reads what the host holds this frame (Input.Hold), like the keyboard and input axes.</summary>
+    public static class Input
+    {
+        static HashSet<KeyCode> held = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>(), next = new HashSet<KeyCode>();
+        static Dictionary<string, float> axes = new Dictionary<string, float>(), nextAxes = new Dictionary<string, float>();
+
+        /// <summary>The host: these keys and axes are held from the next frame on.</summary>
+        public static void Hold(IEnumerable<KeyCode> keys, IDictionary<string, float> axisValues)
+        {
+            next = new HashSet<KeyCode>(keys);
+            nextAxes = new Dictionary<string, float>(axisValues);
+        }
+        internal static void BeginFrame() { held = next; axes = nextAxes; }
+        internal static void EndFrame() { previous = held; }
+        internal static void Clear() { held.Clear(); previous.Clear(); next = new HashSet<KeyCode>(); axes.Clear(); nextAxes = new Dictionary<string, float>(); }
+
+        public static bool GetKey(KeyCode key) { return held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !previous.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && previous.Contains(key); }
+        public static bool anyKeyDown { get { return held.Any(k => !previous.Contains(k)); } }
+        public static bool anyKey { get { return held.Count > 0; } }
+        public static float GetAxisRaw(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
+        public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
+        public static void LogWarning(object message) { Engine.Log("Warning: " + message); }
+        public static void LogError(object message) { Engine.Log("Error: " + message); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+    }
+
+    public static class Application
+    {
+        public static int loadedLevel { get { return Engine.SceneIndex; } }
+        public static void LoadLevel(int index) { Engine.pendingScene = index; }
+        public static void LoadLevel(string name) { Engine.pendingScene = name; }
+        public static bool isQuitting { get; internal set; }
+        public static void Quit() { isQuitting = true; }
+    }
+
+    /// <summary>Returns what the host registered under a path (Resources.Add).</summary>
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+        public static void Add(string path, Object asset) { assets[path] = asset; }
+        public static Object Load(string path) { return assets.TryGetValue(path, out Object o) ? o : null; }
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            Object o = Load(path);
+            return systemTypeInstance.IsInstanceOfType(o) ? o : null;
+        }
+        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1920;
+        public static int height { get; set; } = 1080;
+    }
+
+    public enum CursorLockMode { None, Locked, Confined }
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+        public static CursorLockMode lockState { get; set; }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawWireMesh(Mesh mesh, Vector3 position, Quaternion rotation, Vector3 scale) { }
+    }
+
+    public struct LayerMask
+    {
+        public int value;
+        public static implicit operator int(LayerMask mask) { return mask.value; }
+        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
+    }
+
+    public struct Rect
+    {
+        public float x, y, width, height;
+        public float yMin { get { return y; } }
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public override string ToString() { return "(x:" + x + ", y:" + y + ", width:" + width + ", height:" + height + ")"; }
+    }
+
+    public class Texture : Object { }
+    public class Sprite : Object { }
+    public class Mesh : Object { }
+    public class AudioClip : Object { }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        public Material() { }
+        public Material(Material source) { name = source.name; foreach (var p in source.colors) colors[p.Key] = p.Value; }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
+        public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out Color c) ? c : Color.white; }
+    }
+
+    public static class RenderSettings
+    {
+        public static Material skybox { get; set; } = new Material();
+    }
+
+    public class Renderer : Component
+    {
+        Material[] mats = { new Material() };
+        public bool enabled { get; set; } = true;
+        public Material material { get { return mats.Length > 0 ? mats[0] : null; } set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public Material[] materials { get { return mats; } set { mats = value; } }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public static class AudioListener
+    {
+        public static float volume { get; set; } = 1f;
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+    }
+
+    public class CanvasGroup : Component
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+
+    /// <summary>Records what it is told to play; nothing is heard.</summary>
+    public sealed class AudioSource : Behaviour
+    {
+        public static readonly List<string> Played = new List<string>();
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; Played.Add(clip?.name); }
+        public void Pause() { isPlaying = false; }
+        public void UnPause() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void PlayOneShot(AudioClip c) { Played.Add(c?.name); }
+        public void PlayOneShot(AudioClip c, float volumeScale) { Played.Add(c?.name); }
+        public static void PlayClipAtPoint(AudioClip c, Vector3 position) { Played.Add(c?.name); }
+    }
+
+    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+
+    /// <summary>Keeps the parameters it is given; plays no animation.</summary>
+    public sealed class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        public bool logWarnings { get; set; } = true;
+        public float speed { get; set; } = 1f;
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        public void SetTrigger(string name) { parameters[name] = true; }
+        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
+        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
+        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+    }
+
+    public struct Particle
+    {
+        public Vector3 position;
+        public Vector3 velocity;
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        public struct MinMaxCurve
+        {
+            public float constantMax;
+            public MinMaxCurve(float constant) { constantMax = constant; }
+        }
+        public struct EmissionModule
+        {
+            internal ParticleSystem system;
+            public MinMaxCurve rate { get { return system.rate; } set { system.rate = value; } }
+        }
+        MinMaxCurve rate = new MinMaxCurve(10f);
+        public EmissionModule emission { get { return new EmissionModule { system = this }; } }
+        public Vector3 startRotation3D { get; set; }
+        public bool isPlaying { get; private set; } = true;
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    /// <summary>Walks its object straight toward the destination at its speed; no navigation mesh.</summary>
+    public sealed class NavMeshAgent : Behaviour
+    {
+        public float speed { get; set; } = 3.5f;
+        public Vector3 destination { get; set; }
+        bool hasPath;
+        public bool SetDestination(Vector3 target) { destination = target; hasPath = true; return true; }
+        void Update()
+        {
+            if (hasPath) transform.position = Vector3.MoveTowards(transform.position, destination, speed * Time.deltaTime);
+        }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
+        public static void LoadScene(int sceneBuildIndex) { Engine.pendingScene = sceneBuildIndex; }
+    }
+}

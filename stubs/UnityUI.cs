@@ -1,0 +1,147 @@
+// Plain stand-in for Unity's UI and event system, written for this project: graphics keep their colour,
+// text and canvas alpha (cross-fades reach their target over frames), sliders clamp, and the event
+// system tells a newly selected object OnSelect.
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class Canvas : Behaviour { }
+
+    public sealed class CanvasRenderer : Component
+    {
+        public Color color { get; set; } = Color.white;
+        public void SetAlpha(float alpha) { Color c = color; c.a = alpha; color = c; }
+        public float GetAlpha() { return color.a; }
+        public void SetColor(Color c) { color = c; }
+        public Color GetColor() { return color; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color { get; set; } = Color.white;
+        public bool raycastTarget { get; set; } = true;
+        Color fadeFrom, fadeTo;
+        float fadeTime, fadeDuration;
+        bool fading, fadeUnscaled;
+
+        public CanvasRenderer canvasRenderer
+        {
+            get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); }
+        }
+
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            Color target = canvasRenderer.color;
+            target.a = alpha;
+            Fade(target, duration, ignoreTimeScale);
+        }
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
+        {
+            if (!useAlpha) targetColor.a = canvasRenderer.color.a;
+            Fade(targetColor, duration, ignoreTimeScale);
+        }
+        void Fade(Color target, float duration, bool unscaled)
+        {
+            fadeFrom = canvasRenderer.color;
+            fadeTo = target;
+            fadeDuration = duration;
+            fadeTime = 0f;
+            fadeUnscaled = unscaled;
+            fading = true;
+            if (duration <= 0f) { canvasRenderer.color = target; fading = false; }
+        }
+        void Update()
+        {
+            if (!fading) return;
+            fadeTime += fadeUnscaled ? Time.unscaledDeltaTime : Time.deltaTime;
+            canvasRenderer.color = Color.Lerp(fadeFrom, fadeTo, Mathf.Clamp01(fadeTime / fadeDuration));
+            if (fadeTime >= fadeDuration) fading = false;
+        }
+    }
+
+    public class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text { get; set; } = "";
+        public int fontSize { get; set; } = 14;
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable { get; set; } = true;
+        public void Select()
+        {
+            EventSystems.EventSystem.current?.SetSelectedGameObject(gameObject);
+        }
+    }
+
+    public class Button : Selectable { }
+
+    public class Slider : Selectable
+    {
+        float current;
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1f;
+        public bool wholeNumbers { get; set; }
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                current = wholeNumbers ? Mathf.Round(v) : v;
+            }
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+        public GameObject selectedObject { get; set; }
+    }
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+    }
+
+    public class EventSystem : Behaviour
+    {
+        public static EventSystem current { get { return Object.FindObjectOfType<EventSystem>(); } }
+        public GameObject firstSelectedGameObject { get; set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            if (currentSelectedGameObject == selected) return;
+            GameObject old = currentSelectedGameObject;
+            currentSelectedGameObject = selected;
+            var data = new BaseEventData(this) { selectedObject = selected };
+            if (old) foreach (IDeselectHandler h in old.GetComponents<IDeselectHandler>()) h.OnDeselect(data);
+            if (selected) foreach (ISelectHandler h in selected.GetComponents<ISelectHandler>()) h.OnSelect(data);
+        }
+
+        void Start()
+        {
+            if (firstSelectedGameObject != null) SetSelectedGameObject(firstSelectedGameObject);
+        }
+    }
+}
