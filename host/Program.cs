@@ -84,7 +84,7 @@ public class Runner
         Func<string, ButtonState> b = n => v.ContainsKey(n) ? ButtonState.Pressed : ButtonState.Released;
         Func<string, float> f = n => v.TryGetValue(n, out float x) ? x : 0f;
         return new GamePadState(true,
-            new GamePadButtons(b("Start"), b("Back"), b("LeftStick"), b("RightStick"), b("LeftShoulder"), b("RightShoulder"), b("A"), b("B"), b("X"), b("Y"), ButtonState.Released),
+            new GamePadButtons(b("Start"), b("Back"), b("LeftStick"), b("RightStick"), b("LeftShoulder"), b("RightShoulder"), ButtonState.Released, b("A"), b("B"), b("X"), b("Y")),
             new GamePadDPad(b("DPadUp"), b("DPadDown"), b("DPadLeft"), b("DPadRight")),
             new GamePadThumbSticks(new GamePadThumbSticks.StickValue(f("LeftX"), f("LeftY")), new GamePadThumbSticks.StickValue(f("RightX"), f("RightY"))),
             new GamePadTriggers(f("LeftTrigger"), f("RightTrigger")));

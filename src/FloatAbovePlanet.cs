@@ -22,8 +22,8 @@ public class FloatAbovePlanet : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // e.g. Height 10, offset 2, speed 1: the distance rises from 10 to 12 by 1s, then returns
-        // to 10 by 2s.
-        RespectPlanet.DistanceFromPlanetCenter = RespectPlanet.Height + FloatHeightOffset * FloatCurve.Evaluate(Time.time * FloatSpeed);
+        // e.g. HeightToMaintain 10, offset 2, speed 1: the height rises from 10 to 12 by 1s, then
+        // returns to 10 by 2s.
+        RespectPlanet.Height = RespectPlanet.HeightToMaintain + FloatHeightOffset * FloatCurve.Evaluate(Time.time * FloatSpeed);
     }
 }

@@ -27,7 +27,7 @@ public class Move : MonoBehaviour {
 		if(MovementRelativity == Relativity.World)
 			this.transform.position += Movement * Time.fixedDeltaTime * 60.0f;
 		else
-			this.transform.position += (transform.InverseTransformDirection(Movement)) * Time.fixedDeltaTime * 60.0f;
+			this.transform.position += (transform.TransformDirection(Movement)) * Time.fixedDeltaTime * 60.0f;
 		// Rotation and scale ignore MovementRelativity and always use Rotate's default local
 		// space.
 		this.transform.Rotate(RotationalMovement * Time.fixedDeltaTime * 60.0f);

@@ -21,6 +21,8 @@ public class PopulatePlanet : MonoBehaviour
     private GameObject[] CreaturePrefabs;
     // Spawned creatures that have not died yet, per species.
     private List<Health>[] LiveCreatures;
+    // Creatures whose death was counted and that are not destroyed yet, per species.
+    private List<Health>[] DeadCreatures;
     // Growth gathered toward the next whole creature, per species.
     private float[] GrowthProgress;
     // The total last told to the EnemyDelegates.
@@ -39,6 +41,7 @@ public class PopulatePlanet : MonoBehaviour
         PlanetID = planet.PlanetID;
         CreaturePrefabs = new GameObject[] { greeblet, rollie, wurm, spidder };
         LiveCreatures = new List<Health>[SpeciesCount];
+        DeadCreatures = new List<Health>[SpeciesCount];
         GrowthProgress = new float[SpeciesCount];
         HasPopulationInfo = true;
     }
@@ -82,12 +85,22 @@ public class PopulatePlanet : MonoBehaviour
 
         // The dead creature leaves the live list now; its own Health destroys it later.
         List<Health> live = GetLiveCreatures(species);
-        for (int i = 0; i < live.Count; i++)
+        List<Health> dead = GetCreatureList(DeadCreatures, species);
+        int index = live.FindIndex(creature => creature != null && creature.IsDead);
+        if (index >= 0)
         {
-            if (live[i] == null || live[i].IsDead)
+            dead.Add(live[index]);
+            live.RemoveAt(index);
+        }
+        else
+        {
+            // Health calls again whenever a dead creature's health is evaluated, so with no new
+            // death on the planet the call is taken as a counted creature dying again, while one
+            // is still there. Otherwise it is a creature not spawned here, and it counts.
+            dead.RemoveAll(creature => creature == null);
+            if (dead.Count > 0)
             {
-                live.RemoveAt(i);
-                break;
+                return;
             }
         }
 
@@ -332,11 +345,16 @@ public class PopulatePlanet : MonoBehaviour
 
     private List<Health> GetLiveCreatures(int species)
     {
-        if (LiveCreatures[species] == null)
+        return GetCreatureList(LiveCreatures, species);
+    }
+
+    private static List<Health> GetCreatureList(List<Health>[] lists, int species)
+    {
+        if (lists[species] == null)
         {
-            LiveCreatures[species] = new List<Health>();
+            lists[species] = new List<Health>();
         }
-        return LiveCreatures[species];
+        return lists[species];
     }
 
     private bool HasPlanetData()

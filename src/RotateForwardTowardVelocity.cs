@@ -33,7 +33,7 @@ public class RotateForwardTowardVelocity : MonoBehaviour
         float RotationInRadians = Mathf.Clamp01( mag / MaxVelocityMagnitude ) * Mathf.Deg2Rad * MaxRotation;
         Vector3 newForward = Vector3.RotateTowards( transform.root.forward, rb.velocity / mag, RotationInRadians, 0 );        
         
-        Quaternion targetRotation = Quaternion.LookRotation( newForward, Vector3.Cross( transform.root.right, newForward )  );
+        Quaternion targetRotation = Quaternion.LookRotation( newForward, Vector3.Cross( newForward, transform.root.right )  );
 
         transform.rotation = Quaternion.Lerp( transform.rotation, targetRotation, Time.deltaTime * Speed );
 

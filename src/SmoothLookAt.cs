@@ -22,7 +22,7 @@ public class SmoothLookAt : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
     {
-        FocalPoint = Target.position + Target.InverseTransformDirection( TargetLocalOffset );
+        FocalPoint = Target.position + Target.TransformDirection( TargetLocalOffset );
         Quaternion targetRotation = Quaternion.LookRotation( FocalPoint - transform.position, Target.up ); 
         
         float difference = Quaternion.Angle( transform.rotation, targetRotation );

@@ -1,6 +1,7 @@
 // Plain stand-in for Unity's physics, written for this project: rigidbodies move by their velocity each
-// fixed step, sphere and capsule colliders, raycasts and overlap queries honouring layer masks, and
-// OnCollisionEnter / OnTriggerEnter / OnTriggerExit when overlapping colliders involve a rigidbody.
+// fixed step, sphere and capsule colliders, raycasts and overlap queries honouring layer masks,
+// OnCollisionEnter / OnTriggerEnter / OnTriggerExit when overlapping colliders involve a rigidbody, and a
+// body resting on a collider without a rigidbody (a planet) is held at its surface.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -131,6 +132,11 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~4;
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+        /// <summary>The project's layer collision matrix: colliders on these two layers never touch.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore; }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
 
         internal static void Reset() { touching.Clear(); }
 
@@ -218,7 +224,10 @@ namespace UnityEngine
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if (ra == null && rb == null) continue;
                     if (ra != null && ra == rb) continue;
+                    if (ignoredLayers[a.gameObject.layer, b.gameObject.layer]) continue;
                     if (!Overlap(a, b, out Vector3 point, out Vector3 normal)) continue;
+                    if (!a.isTrigger && !b.isTrigger && (ra == null || rb == null))
+                        Separate(ra ?? rb, ra != null ? normal : -normal, -b.Distance(point, out _));
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger)
@@ -240,6 +249,15 @@ namespace UnityEngine
                     Tell(pair.Item2, "OnTriggerExit", pair.Item1);
                 }
             touching = now;
+        }
+
+        /// <summary>A solid contact with a collider that has no rigidbody: the body is pushed out and stops moving into it.</summary>
+        static void Separate(Rigidbody body, Vector3 towardOther, float depth)
+        {
+            if (body.isKinematic) return;
+            body.transform.position -= towardOther * depth;
+            float into = Vector3.Dot(body.velocity, towardOther);
+            if (into > 0) body.velocity -= towardOther * into;
         }
 
         static void Tell(Collider c, string message, object arg)

@@ -145,6 +145,7 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        internal Renderer owner;
         public Material() { }
         public Material(Material source) { name = source.name; foreach (var p in source.colors) colors[p.Key] = p.Value; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -161,8 +162,17 @@ namespace UnityEngine
     {
         Material[] mats = { new Material() };
         public bool enabled { get; set; } = true;
-        public Material material { get { return mats.Length > 0 ? mats[0] : null; } set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
+        // As in Unity, material gives this renderer its own copy of the shared material the first time it is read.
+        public Material material
+        {
+            get
+            {
+                if (mats.Length > 0 && mats[0] != null && mats[0].owner != this) mats[0] = new Material(mats[0]) { owner = this };
+                return mats.Length > 0 ? mats[0] : null;
+            }
+            set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
+        }
+        public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { material = value; } }
         public Material[] materials { get { return mats; } set { mats = value; } }
     }
     public class MeshRenderer : Renderer { }
@@ -221,10 +231,15 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+        readonly Dictionary<(AvatarIKGoal, string), object> ik = new Dictionary<(AvatarIKGoal, string), object>();
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { ik[(goal, "pw")] = value; }
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ik[(goal, "p")] = goalPosition; }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { ik[(goal, "rw")] = value; }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { ik[(goal, "r")] = goalRotation; }
+        public float GetIKPositionWeight(AvatarIKGoal goal) { return ik.TryGetValue((goal, "pw"), out object v) ? (float)v : 0f; }
+        public Vector3 GetIKPosition(AvatarIKGoal goal) { return ik.TryGetValue((goal, "p"), out object v) ? (Vector3)v : Vector3.zero; }
+        public float GetIKRotationWeight(AvatarIKGoal goal) { return ik.TryGetValue((goal, "rw"), out object v) ? (float)v : 0f; }
+        public Quaternion GetIKRotation(AvatarIKGoal goal) { return ik.TryGetValue((goal, "r"), out object v) ? (Quaternion)v : Quaternion.identity; }
     }
 
     public struct Particle

@@ -19,6 +19,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(CanvasRenderer))]
     public class Graphic : Behaviour
     {
         public Color color { get; set; } = Color.white;
