@@ -133,13 +133,14 @@ public static partial class Scenes
         Image damage = HudImage("DamageIndicator", t), spikes = HudImage("DamageSpikes", t);
 
         GameObject jump = Ui("JumpGroup", t);
-        Image jumpBackground = HudImage("Background", jump.transform), jumpBorder = HudImage("Border", jump.transform);
+        HudImage("Background", jump.transform);
+        Image jumpBorder = HudImage("Border", jump.transform);
         Image dome = HudImage("PlayerDome", jump.transform), jumpIcon = HudImage("JumpIcon", jump.transform);
         Text jumpText = HudText("JumpText", jump.transform, "READY!");
 
         GameObject reticle = Ui("ReticleGroup", t);
-        Image reticleFill = HudImage("Fill", reticle.transform), reticleCenter = HudImage("Center", reticle.transform);
-        GameObject right = Ui("Right", reticle.transform), left = Ui("Left", reticle.transform);
+        Image reticleFill = HudImage("Fill", reticle.transform);
+        HudImage("Center", reticle.transform);
 
         GameObject heat = Ui("HeatGroup", t);
         Slider heatSlider = HudSlider("HeatSlider", heat.transform, 0);
@@ -152,7 +153,8 @@ public static partial class Scenes
         Text lootValue = HudText("LootValue", loot.transform, "0¢"), lootDifference = HudText("LootDifference", loot.transform, "");
 
         GameObject pests = Ui("PestGroup", t);
-        Image pestBackground = HudImage("Background", pests.transform), pestBorder = HudImage("Border", pests.transform);
+        HudImage("Background", pests.transform);
+        Image pestBorder = HudImage("Border", pests.transform);
         Image pestIcon = HudImage("Icon", pests.transform);
         Text pestValue = HudText("PestValue", pests.transform, ""), pestDifference = HudText("PestDifference", pests.transform, "");
         HudSlider("PestsSlider", pests.transform, 0);
@@ -202,17 +204,14 @@ public static partial class Scenes
         Set(menu.GetComponent<MenuCanvas>(), "DefaultPlanetButtonToActivate", planets[0]);
         Add<JumpMenuSystem>(hud, "JumpMenu", menu, "JumpMenuScript", jumpMenu);
 
-        Add<HUDController>(hud, "PlayerHUD", hud, "DamageIndicator", damage, "DamageSpikes", spikes,
-            "JumpGroup", jump, "JumpBackground", jumpBackground, "JumpBorder", jumpBorder, "JumpPlayerDome", dome, "JumpIcon", jumpIcon,
-            "JumpText", jumpText, "ReticleGroup", reticle, "Reticle_Fill", reticleFill, "Reticle_Center", reticleCenter,
-            "Reticle_Right", right, "Reticle_Right_Glow", HudImage("Glow", right.transform),
-            "Reticle_Left", left, "Reticle_Left_Glow", HudImage("Glow", left.transform),
-            "HeatGroup", heat, "Heat_Slider", heatSlider, "Heat_Fill", HudFill(heatSlider), "Heat_Value", heatValue,
-            "Heat_Gradient", new Gradient(), "Overheated", overheated, "Charge_Slider", charge, "Charge_Fill", HudFill(charge),
+        Add<HUDController>(hud, "DamageIndicator", damage, "DamageSpikes", spikes,
+            "JumpGroup", jump, "JumpBorder", jumpBorder, "JumpPlayerDome", dome, "JumpIcon", jumpIcon, "JumpText", jumpText,
+            "Reticle_Fill", reticleFill, "Heat_Slider", heatSlider, "Heat_Fill", HudFill(heatSlider), "Heat_Value", heatValue,
+            "Heat_Gradient", new Gradient(), "Overheated", overheated, "Charge_Slider", charge,
             "LootGroup", loot, "Loot_Value", lootValue, "Loot_Background", lootBackground, "Loot_Border", lootBorder, "Loot_Icon", lootIcon,
-            "LootDifference", lootDifference.gameObject, "PestGroup", pests, "Pest_Value", pestValue, "Pest_Background", pestBackground,
+            "LootDifference", lootDifference.gameObject, "PestGroup", pests, "Pest_Value", pestValue,
             "Pest_Border", pestBorder, "Pest_Icon", pestIcon, "PestDifference", pestDifference.gameObject,
-            "WeaponsGroup", weapons, "WeaponsGroup_Border", weaponBorder, "CurrentWeapon_Text", weaponText, "CurrentWeapon", weaponImage.gameObject,
+            "WeaponsGroup", weapons, "WeaponsGroup_Border", weaponBorder, "CurrentWeapon_Text", weaponText,
             "CurrentWeapon_Image", weaponImage, "CurrentWeapon_BackgroundImage", weaponBackground,
             "WeaponIconsArray", new[] { Named<Sprite>("PistolIcon"), Named<Sprite>("RifleIcon"), Named<Sprite>("LauncherIcon") },
             "WeaponIconColorsArray", new[] { Color.white }, "HealthShieldGroup", healthShield,

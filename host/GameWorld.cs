@@ -66,9 +66,9 @@ public static partial class Scenes
         RolliePrefab = Creature("Rollie", loot, go =>
         {
             Add<RolySM>(go, roam);
-            Add<EnemyInput>(go, "SensingDistance", 8f, "StoppingDistance", 8f, "AttackRange", 2f, "ForwardCheckDistance", 1f,
+            Add<EnemyInput>(go, "SensingDistance", 8f, "StoppingDistance", 8f, "AttackRange", 2.5f, "ForwardCheckDistance", 1f,
                 "RandomMoveTimeRange", new Vector2(1, 3), "RandomStationaryTimeRange", new Vector2(1, 2));
-            Add<Combat>(go, "AttackSize", 2f, "TimeBetweenAttacks", 1.5f, "AttackOffset", new Vector3(0, 0.5f, 0.8f), "Damage", 8f);
+            Add<Combat>(go, "AttackSize", 3f, "TimeBetweenAttacks", 1.5f, "AttackOffset", new Vector3(0, 0.5f, 1f), "Damage", 8f);
         });
         WurmPrefab = Creature("Wurm", loot, go =>
         {

@@ -109,5 +109,17 @@ public class Runner
         foreach (var pair in now) shown[pair.Key] = pair.Value;
     }
 
-    public static string Path(Transform t) { return t.parent == null ? t.gameObject.name : Path(t.parent) + "/" + t.gameObject.name; }
+    /// <summary>The object's path; among siblings of one name, each after the first gets its index, as "Name[1]".</summary>
+    public static string Path(Transform t)
+    {
+        string name = t.gameObject.name;
+        if (t.parent != null)
+        {
+            int index = 0;
+            for (int i = 0; i < t.parent.childCount && t.parent.GetChild(i) != t; i++)
+                if (t.parent.GetChild(i).gameObject.name == name) index++;
+            if (index > 0) name += "[" + index + "]";
+        }
+        return t.parent == null ? name : Path(t.parent) + "/" + name;
+    }
 }

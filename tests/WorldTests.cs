@@ -39,15 +39,14 @@ public class WorldTests : IDisposable
             && (species < 0 || h.EnemyType == ENEMY.Greeblet + species)).ToList();
     }
 
-    /// <summary>Leaves one creature of the species on the home planet (as if the others were never there) and puts it before the player.</summary>
+    /// <summary>Spawns one more creature of the species on the home planet, kills the others there, and puts it before the player.</summary>
     static GameObject OnlyBeforePlayer(Play play, int species, float distance)
     {
-        for (int s = 0; s < 4; s++)
-        {
-            PlanetData.enemyCount[0][s] = s == species ? 1 : 0;
-        }
-        play.Feed("0.05");
-        GameObject creature = Creatures(0, species).Single().gameObject;
+        List<Health> others = Creatures(0);
+        PlanetData.enemyCount[0][species]++;
+        play.Feed("0.02");
+        GameObject creature = Creatures(0, species).Except(others).Single().gameObject;
+        others.ForEach(other => other.SetHealthToValue(0));
         Transform player = PlayerData.Players[0].transform;
         creature.transform.position = player.position + player.forward * distance;
         return creature;
@@ -256,15 +255,14 @@ public class WorldTests : IDisposable
             play.Feed("0.05");
         }
         Assert.Equal("SideLunge", State(spidder));
+        Vector3 right = spidder.transform.right, ahead = spidder.transform.forward;
 
         play.Feed("1");
         Vector3 start = spidder.transform.position;
-        Vector3 up = spidder.GetComponent<RespectPlanet>().VecToPlanet.normalized;
-        Vector3 toPlayer = Vector3.ProjectOnPlane(PlayerData.Players[0].transform.position - start, up).normalized;
-        play.Feed("0.7");
-        Vector3 moved = Vector3.ProjectOnPlane(spidder.transform.position - start, up);
-        Assert.True(moved.magnitude > 0.5f);
-        Assert.True(Math.Abs(Vector3.Dot(moved, toPlayer)) < moved.magnitude / 2);
+        play.Feed("0.8");
+        Vector3 moved = spidder.transform.position - start;
+        Assert.True(Math.Abs(Vector3.Dot(moved, right)) > 0.5f);
+        Assert.True(Math.Abs(Vector3.Dot(moved, right)) > Math.Abs(Vector3.Dot(moved, ahead)));
     }
 
     [Fact]
@@ -471,7 +469,7 @@ public class WorldTests : IDisposable
     {
         Engine.Reset();
         Scenes.Register();
-        GameObject dummy = new GameObject("Dummy");
+        GameObject dummy = new GameObject("Dummy", typeof(AkGameObj));
         Scenes.Add<RespectPlanet>(dummy, "Planet", new GameObject("Planet"));
         Health health = Scenes.Add<Health>(dummy, "MaximumHealth", 100f, "MaximumShield", 30f, "ShieldRechargeDelay", 100f,
             "DamageScalerValue", 2f, "ScalerType", Health.DamageScalerType.MULTIPLIER, "EnemyType", ENEMY.Greeblet);

@@ -1,0 +1,260 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The players' side of the game scene: start, move, shoot, damage and revive, jump, HUD, cheats, tutorial, pause.</summary>
+public class PlayerTests : IDisposable
+{
+    public PlayerTests() { Engine.ThrowOnError = true; }
+
+    public void Dispose() { Engine.ThrowOnError = false; }
+
+    /// <summary>The game after its intro delay, with the players in and the home planet cleared by pad 1's cheat, so that no
+    /// creature bites in.</summary>
+    static Play Game(int players = 1)
+    {
+        return new Play("CameraTestScene", players).Feed("2.1", "0.1 pad1:LeftTrigger=1 pad1:DPadLeft");
+    }
+
+    static Player P(int index) { return PlayerData.Players[index]; }
+
+    static Transform Hud(int index) { return P(index).GetComponent<PlayerHud>().HudObject; }
+
+    static string HudText(int index, string path) { return Hud(index).Find(path).GetComponent<Text>().text; }
+
+    static float Info(int index, PlayerData.Values value) { return PlayerData.GetInfo(index, value); }
+
+    [Fact]
+    public void AfterTheIntroEachPlayerHasACameraInSplitScreenAndAHud()
+    {
+        var play = new Play("CameraTestScene", 3).Feed("1.5");
+        Assert.Empty(Object.FindObjectsOfType<Player>());
+        play.Feed("0.6");
+        Assert.Equal(3, PlayerData.PlayerCount);
+        Assert.Null(GameObject.Find("IntroCamera"));
+        Rect[] rects = { new Rect(0.25f, 0.5f, 0.5f, 1), new Rect(-0.5f, -0.5f, 1, 1), new Rect(0.5f, -0.5f, 1, 1) };
+        Vector2[] anchors = { new Vector2(0.25f, 0.5f), new Vector2(0, 0), new Vector2(0.5f, 0) };
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Same(PlanetData.planetObjects[0], P(i).GetComponent<RespectPlanet>().Planet);
+            CameraManager camera = P(i).GetComponent<CameraTarget>().CameraManager;
+            Assert.Same(P(i).transform, camera.Targets[0]);
+            Assert.Equal(rects[i], camera.Camera.GetComponent<Camera>().rect);
+            var hud = (RectTransform)Hud(i);
+            Assert.Equal("Canvas", hud.parent.name);
+            Assert.Equal(anchors[i], hud.anchorMin);
+            Assert.Equal(i, hud.GetComponent<HUDController>().PlayerIndex);
+        }
+    }
+
+    [Fact]
+    public void KeysAndStickWalkJumpTurnAndZoomWhileGravityHoldsThePlayerDown()
+    {
+        var play = Game();
+        RespectPlanet body = P(0).GetComponent<RespectPlanet>();
+        CameraManager camera = P(0).GetComponent<CameraTarget>().CameraManager;
+        Vector3 start = P(0).transform.position;
+        play.Feed("1 W", "1 pad1:LeftY=1");
+        Assert.True(Vector3.Distance(start, P(0).transform.position) > 5);
+        Assert.InRange(body.Height, -0.2f, 0.3f);
+        play.Feed("0.3 Space");
+        Assert.True(body.Height > 1);
+        play.Feed("1.5");
+        Assert.InRange(body.Height, -0.2f, 0.3f);
+        float angle = camera.HorizontalLookAngle;
+        play.Feed("0.5 RightArrow", "0.1 C");
+        Assert.NotEqual(angle, camera.HorizontalLookAngle);
+        Assert.Equal(18f, camera.CameraDistance);
+    }
+
+    [Fact]
+    public void ShootingFiresArcingShotsThatHeatTheGunAndYCyclesTheBaseWeapons()
+    {
+        var play = Game().Feed("0.02 F");
+        WeaponV2 gun = P(0).GetComponentInChildren<WeaponV2>();
+        ProjectileV2 shot = Object.FindObjectOfType<ProjectileV2>();
+        Assert.Equal(gun.CurrentWeapon.Damage, shot.Damage);
+        Assert.True(shot.GravityFactor > 0);
+        Assert.True(Info(0, PlayerData.Values.Heat) > 0);
+        Assert.Equal(0f, Info(0, PlayerData.Values.Charge));
+        play.Feed("0.1 pad1:Y", "0.1", "0.1 pad1:Y");
+        Assert.Same(UpgradeManager.self.BaseWeapons[2], gun.CurrentWeapon);
+    }
+
+    [Fact]
+    public void OlderProjectileStunsAndHurtsWhatItTouchesThenGoes()
+    {
+        var play = Game(2);
+        Transform shooter = P(0).transform;
+        P(1).transform.position = shooter.position + shooter.forward * 4;
+        GameObject shot = Scenes.Obj("Projectile", null, typeof(SphereCollider), typeof(RespectPlanet), typeof(Projectile));
+        shot.GetComponent<SphereCollider>().isTrigger = true;
+        Scenes.Add<RespectPlanet>(shot, "GravityType", RespectPlanet.GravityMode.StaticHeight);
+        Scenes.Add<Rigidbody>(shot, "useGravity", false);
+        shot.transform.position = shooter.position + shooter.up + shooter.forward * 1.5f;
+        Scenes.Add<Projectile>(shot, "LaunchSpeed", 20f, "StunTime", 1f).SetUp(P(0).gameObject, shooter.forward);
+        play.Feed("0.3");
+        Assert.False(shot);
+        Assert.Equal(90f, Info(1, PlayerData.Values.Shield));
+        Assert.True(P(1).GetComponent<Movement>().Stunned);
+    }
+
+    [Fact]
+    public void ShieldThenHealthTakeTheHitTheDeadFallAndATeammateRevivesForLoot()
+    {
+        var play = Game(2);
+        P(1).transform.position = P(0).transform.position + P(0).transform.right * 2;
+        PlayerData.SetInfo(1, PlayerData.Values.Loot, 137);
+        bool lost = false;
+        PlanetData.SubscribeToGameEnd(won => lost = !won);
+        play.Feed("0.1 pad2:LeftTrigger=1 pad2:Back", "0.5");
+        Assert.True(PlayerData.PlayerDead[1]);
+        Assert.Equal(0f, Info(1, PlayerData.Values.Shield));
+        Assert.Equal("9899", GameObject.Find("DamageNumber(Clone)").GetComponentInChildren<Text>().text);
+        Assert.Equal("DEAD", HudText(1, "JumpGroup/JumpText"));
+        Assert.Equal("0", HudText(1, "HealthShieldGroup/HealthValue"));
+        Transform model = P(1).transform.Find("Model");
+        Assert.True(Vector3.Angle(model.up, P(1).transform.up) > 30);
+        Assert.Equal("Press X to Revive\n+ 25¢", GameObject.Find("ReviveIndicator(Clone)").GetComponentInChildren<Text>().text);
+        float loot = PlayerData.Loot[0];
+        play.Feed("0.1 pad1:X", "1.2");
+        Assert.False(PlayerData.PlayerDead[1]);
+        Assert.Equal(100f, Info(1, PlayerData.Values.Health));
+        Assert.Equal(new[] { loot + 25, 112f }, PlayerData.Loot.Take(2));
+        Assert.False(lost);
+        play.Feed("0.1 Keypad3");
+        Assert.True(lost);
+    }
+
+    [Fact]
+    public void WithAFullShieldBOpensTheJumpMenuAndAJumpsToTheChosenPlanet()
+    {
+        var play = Game();
+        GameObject menu = Hud(0).Find("JumpMenu").gameObject;
+        play.Feed("0.1 pad1:B", "0.6");
+        Assert.True(menu.activeSelf);
+        play.Feed("0.1 pad1:DPadRight", "0.1", "0.1 pad1:A", "2.5");
+        Assert.False(menu.activeSelf);
+        Assert.Same(PlanetData.planetObjects[1], P(0).GetComponent<RespectPlanet>().Planet);
+        Assert.InRange(P(0).GetComponent<RespectPlanet>().Height, -0.3f, 1.5f);
+        Assert.Equal(1, PlayerData.GetPlanet(0));
+        Assert.True(PlanetData.PlayersOnPlanet[1][0]);
+        Assert.Equal((int)PlanetData.TotalEnemies(1) + " x", HudText(0, "PestGroup/PestValue"));
+    }
+
+    [Fact]
+    public void HudShowsTheHeatJustSetTheWeaponAndThePests()
+    {
+        var play = Game();
+        Assert.Equal((int)PlanetData.TotalEnemies(0) + " x", HudText(0, "PestGroup/PestValue"));
+        Assert.Equal("PISTOL", HudText(0, "WeaponsGroup/PrimaryWeaponText"));
+        play.Feed("0.1 F");
+        float heat = Info(0, PlayerData.Values.Heat);
+        Assert.True(heat > 0);
+        Assert.Equal(((int)heat).ToString(), HudText(0, "HeatGroup/HeatValue"));
+        Assert.Equal(heat, Hud(0).Find("HeatGroup/HeatSlider").GetComponent<Slider>().value);
+        play.Feed("0.1 pad1:Y");
+        Assert.Equal(UpgradeManager.self.BaseWeapons[1].Name.ToString(), HudText(0, "WeaponsGroup/PrimaryWeaponText"));
+    }
+
+    [Fact]
+    public void KeypadCheatsGiveGodModeLootClearPlanetsKillReviveAndRandomInput()
+    {
+        var play = new Play("CameraTestScene").Feed("2.1", "0.1 Keypad0");
+        Health health = P(0).GetComponent<Health>();
+        Assert.True(health.GodMode);
+        Assert.Equal("God mode", HudText(0, "WeaponsGroup/PrimaryWeaponText"));
+        play.Feed("0.1 Keypad3", "0.1 KeypadPlus", "0.1", "0.1 KeypadPlus", "0.1 KeypadMinus");
+        Assert.False(health.IsDead);
+        Assert.Equal("100¢", HudText(0, "LootGroup/LootValue"));
+        play.Feed("0.1 Keypad1");
+        Assert.True(PlanetData.planetsCleared[0]);
+        Assert.Contains(false, PlanetData.planetsCleared);
+        play.Feed("0.1 Keypad0", "0.1 Keypad3");
+        Assert.Equal("Pistol", HudText(0, "WeaponsGroup/PrimaryWeaponText"));
+        Assert.True(health.IsDead);
+        play.Feed("0.1 pad1:LeftTrigger=1 pad1:DPadUp", "1.3");
+        Assert.False(health.IsDead);
+        Assert.Equal(100f, Info(0, PlayerData.Values.Health));
+        play.Feed("0.1 KeypadEnter");
+        Assert.True(P(0).GetComponent<PlayerInput>().Shoot);
+        play.Feed("0.1 Keypad1");
+        Assert.DoesNotContain(false, PlanetData.planetsCleared);
+    }
+
+    [Fact]
+    public void TutorialHintsFollowOneAnotherAsThePlayerDoesEachThing()
+    {
+        var play = Game().Feed("6.2");
+        Text hint = Hud(0).Find("TutorialText").GetComponent<Text>();
+        Assert.Equal("Use the left stick to move", hint.text);
+        Assert.True(hint.transform.localScale.x > 0);
+        play.Feed("0.2 W", "1.2");
+        Assert.Equal("Press A to jump", hint.text);
+        play.Feed("0.1 pad1:A", "1.2");
+        Assert.Equal("Use the right stick to look around", hint.text);
+    }
+
+    [Fact]
+    public void PauseStopsTimeBlinksCancelReturnsToThePauseMenuAndPauseResumes()
+    {
+        var play = Game().Feed("0.1 Pause");
+        GameObject menu = GameObject.Find("PauseMenu");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0.1f, AudioListener.volume);
+        Assert.Equal("Button_ResumeGame", EventSystem.current.currentSelectedGameObject.name);
+        float time = Time.time;
+        play.Feed("1");
+        Assert.Equal(time, Time.time);
+        Assert.False(menu.transform.Find("PauseDot").GetComponent<Image>().enabled);
+        Object.FindObjectOfType<PauseController>().SwitchMenus("OptionsMenu");
+        Assert.Equal("Button_Back", EventSystem.current.currentSelectedGameObject.name);
+        play.Feed("0.1 Cancel");
+        Assert.Equal("Button_ResumeGame", EventSystem.current.currentSelectedGameObject.name);
+        play.Feed("0.1 Pause", "0.5");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(menu.activeSelf);
+    }
+
+    [Fact]
+    public void JumpMenuStaysShutUntilTheShieldIsFullAgain()
+    {
+        var play = Game();
+        GameObject menu = Hud(0).Find("JumpMenu").gameObject;
+        P(0).GetComponent<Health>().DecreaseHealth(10);
+        play.Feed("0.1 pad1:B", "0.6");
+        Assert.False(menu.activeSelf);
+        Assert.Equal("SHIELD CHARGING...", HudText(0, "JumpGroup/JumpText"));
+        play.Feed("3", "0.1 pad1:B", "0.6");
+        Assert.True(menu.activeSelf);
+    }
+
+    [Fact]
+    public void AnOverheatedGunCoolsWithoutFiringUntilItIsCold()
+    {
+        var play = Game().Feed("0.1 pad1:Y", "3 F");
+        Assert.True(PlayerData.Overheated[0]);
+        float heat = Info(0, PlayerData.Values.Heat);
+        play.Feed("0.5 F");
+        Assert.True(Info(0, PlayerData.Values.Heat) < heat);
+        play.Feed("4");
+        Assert.False(PlayerData.Overheated[0]);
+    }
+
+    [Fact]
+    public void ShieldSoaksAWholeHitAndOnlyTheOverflowHurtsWithANumber()
+    {
+        Game();
+        Health health = P(0).GetComponent<Health>();
+        health.DecreaseHealth(30);
+        Assert.Equal(new[] { 100f, 70f }, new[] { Info(0, PlayerData.Values.Health), Info(0, PlayerData.Values.Shield) });
+        Assert.Null(GameObject.Find("DamageNumber(Clone)"));
+        health.DecreaseHealth(90);
+        Assert.Equal(new[] { 80f, 0f }, new[] { Info(0, PlayerData.Values.Health), Info(0, PlayerData.Values.Shield) });
+        Assert.Equal("20", GameObject.Find("DamageNumber(Clone)").GetComponentInChildren<Text>().text);
+    }
+}
