@@ -119,7 +119,7 @@ public static partial class Scenes
         Add<GameManager>(manager, "endGameScene", "EndGame", "ImageToFadeOnTransitionOut", fade.GetComponent<FadeOnCurve>());
         Add<EventManager>(manager, "MeteorsEvent", MeteorPrefab, "StageMidLateDifficulty", 5);
 
-        Obj("GlobalEmitter", null, typeof(GlobalEmitterManager), typeof(BackgroundMusic), typeof(AkGameObj));
+        Obj("GlobalEmitter", null, typeof(GlobalEmitterManager), typeof(BackgroundMusic), typeof(AkGameObj), typeof(AudioSource), typeof(AudioOnPause));
         Add<UpgradeManager>(Obj("UpgradeManager"), "BaseWeapons", BaseWeapons, "StartingMoney", 100,
             "StartingWeapon", StartingWeapon, "SellRate", 0.5f);
 

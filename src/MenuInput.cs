@@ -36,14 +36,8 @@ public class MenuInput : MonoBehaviour
         }
 
         MethodDelegate existing;
-        if (Subscribers.TryGetValue(action_, out existing))
-        {
-            Subscribers[action_] = existing + methodToCall_;
-        }
-        else
-        {
-            Subscribers[action_] = methodToCall_;
-        }
+        Subscribers.TryGetValue(action_, out existing);
+        Subscribers[action_] = existing + methodToCall_;
     }
 
     void Update()

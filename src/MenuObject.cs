@@ -31,14 +31,8 @@ public class MenuObject : MonoBehaviour, ISelectHandler
         }
 
         MethodDelegate existing;
-        if (Subscribers.TryGetValue(state_, out existing))
-        {
-            Subscribers[state_] = existing + methodToCall_;
-        }
-        else
-        {
-            Subscribers[state_] = methodToCall_;
-        }
+        Subscribers.TryGetValue(state_, out existing);
+        Subscribers[state_] = existing + methodToCall_;
     }
 
     public void OnSelect(BaseEventData eventData_)

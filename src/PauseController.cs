@@ -74,6 +74,7 @@ public class PauseController : MonoBehaviour
                 // unscaled options are used.
                 Time.timeScale = 0.0f;
                 AudioListener.volume = 0.1f;
+                GameObject.FindWithTag("Manager").GetComponent<MessageManager>().SendMessage(MESSAGE.Pause, gameObject, new GenericData());
                 IsGamePaused = true;
                 IsPauseButtonInUse = true;
                 TogglePauseMenu(IsGamePaused);
@@ -89,6 +90,7 @@ public class PauseController : MonoBehaviour
             {
                 Time.timeScale = 1.0f;
                 AudioListener.volume = 1.0f;
+                GameObject.FindWithTag("Manager").GetComponent<MessageManager>().SendMessage(MESSAGE.Unpause, gameObject, new GenericData());
                 IsGamePaused = false;
                 IsPauseButtonInUse = true;
                 AnimateIntoPosition(PauseMenu, CanvasExit, AnimateTime);

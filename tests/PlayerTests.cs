@@ -9,24 +9,47 @@ using Object = UnityEngine.Object;
 /// <summary>The players' side of the game scene: start, move, shoot, damage and revive, jump, HUD, cheats, tutorial, pause.</summary>
 public class PlayerTests : IDisposable
 {
-    public PlayerTests() { Engine.ThrowOnError = true; }
-
-    public void Dispose() { Engine.ThrowOnError = false; }
-
-    /// <summary>The game after its intro delay, with the players in and the home planet cleared by pad 1's cheat, so that no
-    /// creature bites in.</summary>
-    static Play Game(int players = 1)
+    public PlayerTests()
     {
-        return new Play("CameraTestScene", players).Feed("2.1", "0.1 pad1:LeftTrigger=1 pad1:DPadLeft");
+        Engine.ThrowOnError = true;
     }
 
-    static Player P(int index) { return PlayerData.Players[index]; }
+    public void Dispose()
+    {
+        Engine.ThrowOnError = false;
+    }
 
-    static Transform Hud(int index) { return P(index).GetComponent<PlayerHud>().HudObject; }
+    /// <summary>The game after its intro delay, with the players in and the home planet cleared by pad 1's cheat; it waits out
+    /// the dying creatures' last bites until every shield is full again.</summary>
+    static Play Game(int players = 1)
+    {
+        var play = new Play("CameraTestScene", players).Feed("2.1", "0.1 pad1:LeftTrigger=1 pad1:DPadLeft", "1");
+        for (int i = 0; i < 10 && Enumerable.Range(0, players).Any(p => Info(p, PlayerData.Values.Shield) < 100); i++)
+        {
+            play.Feed("0.5");
+        }
+        return play;
+    }
 
-    static string HudText(int index, string path) { return Hud(index).Find(path).GetComponent<Text>().text; }
+    static Player P(int index)
+    {
+        return PlayerData.Players[index];
+    }
 
-    static float Info(int index, PlayerData.Values value) { return PlayerData.GetInfo(index, value); }
+    static Transform Hud(int index)
+    {
+        return P(index).GetComponent<PlayerHud>().HudObject;
+    }
+
+    static string HudText(int index, string path)
+    {
+        return Hud(index).Find(path).GetComponent<Text>().text;
+    }
+
+    static float Info(int index, PlayerData.Values value)
+    {
+        return PlayerData.GetInfo(index, value);
+    }
 
     [Fact]
     public void AfterTheIntroEachPlayerHasACameraInSplitScreenAndAHud()
@@ -89,15 +112,14 @@ public class PlayerTests : IDisposable
     public void OlderProjectileStunsAndHurtsWhatItTouchesThenGoes()
     {
         var play = Game(2);
-        Transform shooter = P(0).transform;
-        P(1).transform.position = shooter.position + shooter.forward * 4;
+        Transform target = P(1).transform;
         GameObject shot = Scenes.Obj("Projectile", null, typeof(SphereCollider), typeof(RespectPlanet), typeof(Projectile));
         shot.GetComponent<SphereCollider>().isTrigger = true;
         Scenes.Add<RespectPlanet>(shot, "GravityType", RespectPlanet.GravityMode.StaticHeight);
         Scenes.Add<Rigidbody>(shot, "useGravity", false);
-        shot.transform.position = shooter.position + shooter.up + shooter.forward * 1.5f;
-        Scenes.Add<Projectile>(shot, "LaunchSpeed", 20f, "StunTime", 1f).SetUp(P(0).gameObject, shooter.forward);
-        play.Feed("0.3");
+        shot.transform.position = target.position + target.up - target.forward * 1.2f;
+        Scenes.Add<Projectile>(shot, "LaunchSpeed", 20f, "StunTime", 1f).SetUp(P(0).gameObject, target.forward);
+        play.Feed("0.1");
         Assert.False(shot);
         Assert.Equal(90f, Info(1, PlayerData.Values.Shield));
         Assert.True(P(1).GetComponent<Movement>().Stunned);
@@ -108,6 +130,10 @@ public class PlayerTests : IDisposable
     {
         var play = Game(2);
         P(1).transform.position = P(0).transform.position + P(0).transform.right * 2;
+        foreach (LootObject coin in Object.FindObjectsOfType<LootObject>())
+        {
+            Object.Destroy(coin.gameObject);
+        }
         PlayerData.SetInfo(1, PlayerData.Values.Loot, 137);
         bool lost = false;
         PlanetData.SubscribeToGameEnd(won => lost = !won);
@@ -202,8 +228,12 @@ public class PlayerTests : IDisposable
     [Fact]
     public void PauseStopsTimeBlinksCancelReturnsToThePauseMenuAndPauseResumes()
     {
-        var play = Game().Feed("0.1 Pause");
+        var play = Game();
+        AudioSource music = GameObject.Find("GlobalEmitter").GetComponent<AudioSource>();
+        music.Play();
+        play.Feed("0.1 Pause");
         GameObject menu = GameObject.Find("PauseMenu");
+        Assert.False(music.isPlaying);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0.1f, AudioListener.volume);
         Assert.Equal("Button_ResumeGame", EventSystem.current.currentSelectedGameObject.name);
@@ -216,6 +246,7 @@ public class PlayerTests : IDisposable
         play.Feed("0.1 Cancel");
         Assert.Equal("Button_ResumeGame", EventSystem.current.currentSelectedGameObject.name);
         play.Feed("0.1 Pause", "0.5");
+        Assert.True(music.isPlaying);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(menu.activeSelf);
     }
