@@ -714,7 +714,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) return true;
             return false;
         }

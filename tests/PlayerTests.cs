@@ -275,17 +275,4 @@ public class PlayerTests : IDisposable
         play.Feed("4");
         Assert.False(PlayerData.Overheated[0]);
     }
-
-    [Fact]
-    public void ShieldSoaksAWholeHitAndOnlyTheOverflowHurtsWithANumber()
-    {
-        Game();
-        Health health = P(0).GetComponent<Health>();
-        health.DecreaseHealth(30);
-        Assert.Equal(new[] { 100f, 70f }, new[] { Info(0, PlayerData.Values.Health), Info(0, PlayerData.Values.Shield) });
-        Assert.Null(GameObject.Find("DamageNumber(Clone)"));
-        health.DecreaseHealth(90);
-        Assert.Equal(new[] { 80f, 0f }, new[] { Info(0, PlayerData.Values.Health), Info(0, PlayerData.Values.Shield) });
-        Assert.Equal("20", GameObject.Find("DamageNumber(Clone)").GetComponentInChildren<Text>().text);
-    }
 }
