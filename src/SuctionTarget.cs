@@ -15,7 +15,6 @@ public class SuctionTarget : MonoBehaviour
     public bool IsTargetSuckable
     {
         get { return Suckable; }
-        set { Suckable = value; }
     }
 
     /// <summary>

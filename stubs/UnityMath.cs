@@ -95,11 +95,8 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -185,15 +182,6 @@ namespace UnityEngine
         public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
         {
             return vector - Project(vector, planeNormal);
-        }
-
-        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-        {
-            if (vector.sqrMagnitude > maxLength * maxLength)
-            {
-                return vector.normalized * maxLength;
-            }
-            return vector;
         }
 
         // Turns current's direction toward target's by at most maxRadiansDelta and moves its length
@@ -356,10 +344,6 @@ namespace UnityEngine
                     ez = 0.0;
                 }
                 return new Vector3(WrapDegrees(ex), WrapDegrees(ey), WrapDegrees(ez));
-            }
-            set
-            {
-                this = Euler(value);
             }
         }
 
@@ -525,12 +509,6 @@ namespace UnityEngine
                 a.z + (sign * b.z - a.z) * t,
                 a.w + (sign * b.w - a.w) * t);
             return NormalizeOrKeep(r);
-        }
-
-        // t is clamped to 0..1.
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
         }
 
         private static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -870,13 +848,8 @@ namespace UnityEngine
         }
     }
 
-    // Clamp and Once share a value, as in Unity.
     public enum WrapMode
     {
-        Default = 0,
-        Once = 1,
-        Clamp = 1,
-        Loop = 2,
         PingPong = 4,
         ClampForever = 8,
     }
@@ -914,26 +887,9 @@ namespace UnityEngine
         public WrapMode preWrapMode = WrapMode.ClampForever;
         public WrapMode postWrapMode = WrapMode.ClampForever;
 
-        public AnimationCurve()
-        {
-        }
-
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
-        }
-
-        // Returns a copy; assigning copies and sorts by time.
-        public Keyframe[] keys
-        {
-            get
-            {
-                return Keys.ToArray();
-            }
-            set
-            {
-                Keys = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToList();
-            }
+            Keys = keys.OrderBy(k => k.time).ToList();
         }
 
         public int length { get { return Keys.Count; } }
@@ -960,40 +916,6 @@ namespace UnityEngine
             return new AnimationCurve(
                 new Keyframe(timeStart, valueStart, 0f, slope),
                 new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        // Returns the new key's index, or -1 when a key already sits at that time.
-        public int AddKey(Keyframe key)
-        {
-            int index = 0;
-            while (index < Keys.Count && Keys[index].time < key.time)
-            {
-                index++;
-            }
-            if (index < Keys.Count && Keys[index].time == key.time)
-            {
-                return -1;
-            }
-            Keys.Insert(index, key);
-            return index;
-        }
-
-        // The new key gets a smooth tangent from its neighbours; a first or last key is flat.
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index > 0 && index < Keys.Count - 1)
-            {
-                Keyframe previous = Keys[index - 1];
-                Keyframe next = Keys[index + 1];
-                float dtIn = time - previous.time;
-                float dtOut = next.time - time;
-                float slopeIn = (value - previous.value) / dtIn;
-                float slopeOut = (next.value - value) / dtOut;
-                float tangent = (slopeIn * dtOut + slopeOut * dtIn) / (dtIn + dtOut);
-                Keys[index] = new Keyframe(time, value, tangent, tangent);
-            }
-            return index;
         }
 
         public float Evaluate(float time)
@@ -1046,8 +968,6 @@ namespace UnityEngine
             double offset = time - start;
             switch (mode)
             {
-                case WrapMode.Loop:
-                    return (float)(start + Repeat(offset, length));
                 case WrapMode.PingPong:
                     return (float)(start + (length - Math.Abs(Repeat(offset, 2.0 * length) - length)));
                 default:
@@ -1114,65 +1034,39 @@ namespace UnityEngine
         private GradientColorKey[] ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         private GradientAlphaKey[] AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            ColorKeys = (colorKeys ?? new GradientColorKey[0]).OrderBy(k => k.time).ToArray();
-            AlphaKeys = (alphaKeys ?? new GradientAlphaKey[0]).OrderBy(k => k.time).ToArray();
-        }
-
         public Color Evaluate(float time)
         {
-            Color color = Color.white;
-            int colorCount = ColorKeys.Length;
-            if (colorCount > 0)
-            {
-                if (time <= ColorKeys[0].time)
-                {
-                    color = ColorKeys[0].color;
-                }
-                else if (time >= ColorKeys[colorCount - 1].time)
-                {
-                    color = ColorKeys[colorCount - 1].color;
-                }
-                else
-                {
-                    int i = 0;
-                    while (ColorKeys[i + 1].time < time)
-                    {
-                        i++;
-                    }
-                    float span = ColorKeys[i + 1].time - ColorKeys[i].time;
-                    float t = span > 0f ? (time - ColorKeys[i].time) / span : 1f;
-                    color = Color.Lerp(ColorKeys[i].color, ColorKeys[i + 1].color, t);
-                }
-            }
-
-            float alpha = 1f;
-            int alphaCount = AlphaKeys.Length;
-            if (alphaCount > 0)
-            {
-                if (time <= AlphaKeys[0].time)
-                {
-                    alpha = AlphaKeys[0].alpha;
-                }
-                else if (time >= AlphaKeys[alphaCount - 1].time)
-                {
-                    alpha = AlphaKeys[alphaCount - 1].alpha;
-                }
-                else
-                {
-                    int i = 0;
-                    while (AlphaKeys[i + 1].time < time)
-                    {
-                        i++;
-                    }
-                    float span = AlphaKeys[i + 1].time - AlphaKeys[i].time;
-                    float t = span > 0f ? (time - AlphaKeys[i].time) / span : 1f;
-                    alpha = Mathf.Lerp(AlphaKeys[i].alpha, AlphaKeys[i + 1].alpha, t);
-                }
-            }
-
+            float t = Locate(ColorKeys.Length, i => ColorKeys[i].time, time, out int from, out int to);
+            Color color = Color.Lerp(ColorKeys[from].color, ColorKeys[to].color, t);
+            t = Locate(AlphaKeys.Length, i => AlphaKeys[i].time, time, out from, out to);
+            float alpha = Mathf.Lerp(AlphaKeys[from].alpha, AlphaKeys[to].alpha, t);
             return new Color(color.r, color.g, color.b, alpha);
+        }
+
+        // Where time falls among count keys sorted by time (timeAt gives a key's time): the keys
+        // before and after it and how far between them; before the first key or after the last,
+        // both are that key.
+        private static float Locate(int count, Func<int, float> timeAt, float time, out int from, out int to)
+        {
+            from = 0;
+            to = count - 1;
+            if (time <= timeAt(from))
+            {
+                to = from;
+                return 0f;
+            }
+            if (time >= timeAt(to))
+            {
+                from = to;
+                return 0f;
+            }
+            while (timeAt(from + 1) < time)
+            {
+                from++;
+            }
+            to = from + 1;
+            float span = timeAt(to) - timeAt(from);
+            return span > 0f ? (time - timeAt(from)) / span : 1f;
         }
     }
 

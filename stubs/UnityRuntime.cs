@@ -11,15 +11,13 @@ namespace UnityEngine
     public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines, int maxLines) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 
     public static class Time
@@ -36,10 +34,10 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Minus, Alpha0, Alpha1, Alpha2, Alpha3,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-        KeypadPlus, KeypadMinus, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, LeftControl,
+        None, Return, Space, Minus,
+        A, C, D, E, F, O, P, S, W,
+        Keypad0, Keypad1, Keypad2, Keypad3,
+        KeypadPlus, KeypadMinus, KeypadEnter, RightArrow, LeftArrow,
     }
 
     /// <summary>Reads what the host holds this frame (Input.Hold), like the keyboard and input axes.</summary>
@@ -60,11 +58,8 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !previous.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && previous.Contains(key); }
         public static bool anyKeyDown { get { return held.Any(k => !previous.Contains(k)); } }
-        public static bool anyKey { get { return held.Count > 0; } }
         public static float GetAxisRaw(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
     }
 
     public static class Debug
@@ -72,11 +67,7 @@ namespace UnityEngine
         public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
         public static void LogWarning(object message) { Engine.Log("Warning: " + message); }
         public static void LogError(object message) { Engine.Log("Error: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class Application
@@ -84,8 +75,6 @@ namespace UnityEngine
         public static int loadedLevel { get { return Engine.SceneIndex; } }
         public static void LoadLevel(int index) { Engine.pendingScene = index; }
         public static void LoadLevel(string name) { Engine.pendingScene = name; }
-        public static bool isQuitting { get; internal set; }
-        public static void Quit() { isQuitting = true; }
     }
 
     /// <summary>Returns what the host registered under a path (Resources.Add).</summary>
@@ -99,7 +88,6 @@ namespace UnityEngine
             Object o = Load(path);
             return systemTypeInstance.IsInstanceOfType(o) ? o : null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public static class Screen
@@ -108,7 +96,7 @@ namespace UnityEngine
         public static int height { get; set; } = 1080;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
@@ -137,7 +125,6 @@ namespace UnityEngine
         public override string ToString() { return "(x:" + x + ", y:" + y + ", width:" + width + ", height:" + height + ")"; }
     }
 
-    public class Texture : Object { }
     public class Sprite : Object { }
     public class Mesh : Object { }
     public class AudioClip : Object { }
@@ -161,7 +148,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] mats = { new Material() };
-        public bool enabled { get; set; } = true;
         // As in Unity, material gives this renderer its own copy of the shared material the first time it is read.
         public Material material
         {
@@ -172,7 +158,6 @@ namespace UnityEngine
             }
             set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
         }
-        public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { material = value; } }
         public Material[] materials { get { return mats; } set { mats = value; } }
     }
     public class MeshRenderer : Renderer { }
@@ -180,7 +165,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public static class AudioListener
@@ -196,8 +180,6 @@ namespace UnityEngine
     public class CanvasGroup : Component
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     /// <summary>Records what it is told to play; nothing is heard.</summary>
@@ -205,25 +187,21 @@ namespace UnityEngine
     {
         public static readonly List<string> Played = new List<string>();
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; Played.Add(clip?.name); }
         public void Pause() { isPlaying = false; }
         public void UnPause() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { Played.Add(c?.name); }
         public void PlayOneShot(AudioClip c, float volumeScale) { Played.Add(c?.name); }
         public static void PlayClipAtPoint(AudioClip c, Vector3 position) { Played.Add(c?.name); }
     }
 
-    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+    public enum AvatarIKGoal { RightHand }
 
     /// <summary>Keeps the parameters it is given; plays no animation.</summary>
     public sealed class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public bool logWarnings { get; set; } = true;
-        public float speed { get; set; } = 1f;
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
@@ -238,14 +216,11 @@ namespace UnityEngine
         public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { ik[(goal, "r")] = goalRotation; }
         public float GetIKPositionWeight(AvatarIKGoal goal) { return ik.TryGetValue((goal, "pw"), out object v) ? (float)v : 0f; }
         public Vector3 GetIKPosition(AvatarIKGoal goal) { return ik.TryGetValue((goal, "p"), out object v) ? (Vector3)v : Vector3.zero; }
-        public float GetIKRotationWeight(AvatarIKGoal goal) { return ik.TryGetValue((goal, "rw"), out object v) ? (float)v : 0f; }
         public Quaternion GetIKRotation(AvatarIKGoal goal) { return ik.TryGetValue((goal, "r"), out object v) ? (Quaternion)v : Quaternion.identity; }
     }
 
     public struct Particle
     {
-        public Vector3 position;
-        public Vector3 velocity;
     }
 
     public sealed class ParticleSystem : Component
@@ -263,9 +238,6 @@ namespace UnityEngine
         MinMaxCurve rate = new MinMaxCurve(10f);
         public EmissionModule emission { get { return new EmissionModule { system = this }; } }
         public Vector3 startRotation3D { get; set; }
-        public bool isPlaying { get; private set; } = true;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     /// <summary>Walks its object straight toward the destination at its speed; no navigation mesh.</summary>

@@ -12,8 +12,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public void SetAlpha(float alpha) { Color c = color; c.a = alpha; color = c; }
         public float GetAlpha() { return color.a; }
-        public void SetColor(Color c) { color = c; }
-        public Color GetColor() { return color; }
     }
 }
 
@@ -23,7 +21,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         Color fadeFrom, fadeTo;
         float fadeTime, fadeDuration;
         bool fading, fadeUnscaled;
@@ -68,23 +65,14 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
     }
 
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable { get; set; } = true;
-        public void Select()
-        {
-            EventSystems.EventSystem.current?.SetSelectedGameObject(gameObject);
-        }
-    }
+    public class Selectable : Behaviour { }
 
     public class Button : Selectable { }
 
@@ -108,16 +96,13 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface ISelectHandler { void OnSelect(BaseEventData eventData); }
+    public interface IPointerEnterHandler { }
+    public interface IPointerExitHandler { }
 
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject { get; set; }
     }
     public class PointerEventData : BaseEventData
     {
@@ -133,10 +118,8 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected)
         {
             if (currentSelectedGameObject == selected) return;
-            GameObject old = currentSelectedGameObject;
             currentSelectedGameObject = selected;
-            var data = new BaseEventData(this) { selectedObject = selected };
-            if (old) foreach (IDeselectHandler h in old.GetComponents<IDeselectHandler>()) h.OnDeselect(data);
+            var data = new BaseEventData(this);
             if (selected) foreach (ISelectHandler h in selected.GetComponents<ISelectHandler>()) h.OnSelect(data);
         }
 

@@ -105,7 +105,6 @@ namespace XInputDotNetPure
     public static class GamePad
     {
         private static readonly Dictionary<PlayerIndex, GamePadState> States = new Dictionary<PlayerIndex, GamePadState>();
-        private static readonly Dictionary<PlayerIndex, (float Left, float Right)> Vibrations = new Dictionary<PlayerIndex, (float Left, float Right)>();
 
         public static GamePadState GetState(PlayerIndex playerIndex)
         {
@@ -114,13 +113,6 @@ namespace XInputDotNetPure
 
         public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
         {
-            Vibrations[playerIndex] = (leftMotor, rightMotor);
-        }
-
-        // Host: the last values SetVibration was given for the pad, (0, 0) if none.
-        public static (float Left, float Right) GetVibration(PlayerIndex playerIndex)
-        {
-            return Vibrations.TryGetValue(playerIndex, out var vibration) ? vibration : (0f, 0f);
         }
 
         // Host: plugs in a virtual pad (if not yet) and gives it this state; it reads as connected.
@@ -128,12 +120,6 @@ namespace XInputDotNetPure
         {
             state.IsConnected = true;
             States[playerIndex] = state;
-        }
-
-        // Host: disconnects the pad; GetState then returns the default state.
-        public static void Unplug(PlayerIndex playerIndex)
-        {
-            States.Remove(playerIndex);
         }
     }
 }
