@@ -61,21 +61,30 @@ public static partial class Scenes
         return spawnpoints;
     }
 
-    /// <summary>The pause canvas: background, title, the main pause menu and an options menu that Cancel leaves.</summary>
+    /// <summary>The pause canvas: background, title, the main pause menu and an options menu that Cancel or Back leaves.</summary>
     static void BuildPauseMenu()
     {
         Obj("EventSystem", null, typeof(EventSystem)).tag = "EventSystem";
         GameObject canvas = Ui("PauseCanvas", null, typeof(Canvas), typeof(PauseController));
+        PauseController pause = canvas.GetComponent<PauseController>();
         HudImage("Background", canvas.transform);
         HudText("MenuTitle", canvas.transform, "PAUSED");
         GameObject menu = Ui("PauseMenu", canvas.transform);
         GameObject resume = Ui("Button_ResumeGame", menu.transform, typeof(Image), typeof(Button));
         HudText("Text", resume.transform, "Resume Game");
+        resume.GetComponent<Button>().onClick.AddListener(pause.TogglePause);
+        GameObject toOptions = Ui("Button_Options", menu.transform, typeof(Image), typeof(Button));
+        toOptions.transform.localPosition = new Vector3(0, -60, 0);
+        HudText("Text", toOptions.transform, "Options");
+        toOptions.GetComponent<Button>().onClick.AddListener(() => pause.SwitchMenus("OptionsMenu"));
         Add<FirstButtonSelected>(menu, "ButtonToSelectFirst", resume);
         Add<PauseDotBlinker>(menu, "PauseDotImage", HudImage("PauseDot", menu.transform));
         GameObject options = Ui("OptionsMenu", canvas.transform);
         options.transform.localPosition = new Vector3(0, -300, 0);
-        Add<FirstButtonSelected>(options, "ButtonToSelectFirst", Ui("Button_Back", options.transform, typeof(Image), typeof(Button)));
+        GameObject back = Ui("Button_Back", options.transform, typeof(Image), typeof(Button));
+        HudText("Text", back.transform, "Back");
+        back.GetComponent<Button>().onClick.AddListener(() => pause.SwitchMenus("PauseMenu"));
+        Add<FirstButtonSelected>(options, "ButtonToSelectFirst", back);
     }
 
     /// <summary>The player prefab (tag Player, layer 9): body, model with its animator, the gun, and every player script.</summary>

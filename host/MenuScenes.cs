@@ -45,6 +45,7 @@ public static partial class Scenes
         GameObject buttons = Ui("ButtonGroup", background.transform);
         GameObject play = MenuButton("Button_Play", buttons.transform, "Play");
         GameObject credits = MenuButton("Button_Credits", buttons.transform, "Credits");
+        credits.transform.localPosition = new Vector3(0, -80, 0);
         Add<FirstButtonSelected>(buttons, "ButtonToSelectFirst", play);
         eventSystem.GetComponent<EventSystem>().firstSelectedGameObject = play;
         Add<MenuTransition>(canvas, "MenuBackgroundGroup", background, "ButtonGroup", buttons,
@@ -55,6 +56,7 @@ public static partial class Scenes
         GameObject group = Ui("CreditsGroup", creditsPanel.transform);
         Add<Text>(Ui("CreditsText", group.transform), "text", "Credits");
         GameObject back = MenuButton("Button_Back", creditsPanel.transform, "Back");
+        back.transform.localPosition = new Vector3(0, -400, 0);
         Add<Credits>(creditsPanel, "creditsButton", credits.GetComponent<MenuObject>(), "backButton", back.GetComponent<MenuObject>(),
             "creditsGroup", group, "fadeOverlay", overlay);
     }
@@ -103,13 +105,19 @@ public static partial class Scenes
         GameObject end = Ui("GameEndCanvas", null, typeof(Canvas), typeof(Player1Data));
         GameObject screen = Ui("EndScreen", end.transform);
         Text loot = Ui("LootAmount", screen.transform, typeof(Text)).GetComponent<Text>();
-        Ui("Button_Restart", screen.transform, typeof(Image), typeof(Button));
+        GameObject restart = Ui("Button_Restart", screen.transform, typeof(Image), typeof(Button));
         GameObject mainMenu = Ui("Button_MainMenu", screen.transform, typeof(Image), typeof(Button));
+        mainMenu.transform.localPosition = new Vector3(0, -80, 0);
         GameObject confirmation = Ui("MainMenuConfirmation", screen.transform, typeof(DestructiveConfirmation));
-        Ui("Button_Yes", confirmation.transform, typeof(Image), typeof(Button));
+        confirmation.transform.localPosition = new Vector3(0, -200, 0);
+        Ui("Button_Yes", confirmation.transform, typeof(Image), typeof(Button)).transform.localPosition = new Vector3(-100, 0, 0);
         GameObject no = Ui("Button_No", confirmation.transform, typeof(Image), typeof(Button));
+        no.transform.localPosition = new Vector3(100, 0, 0);
         confirmation.SetActive(false);
-        Add<GameEnd>(end, "EndGameObject", screen, "MainMenuButton", mainMenu, "MainMenuConfirmation", confirmation,
+        GameEnd gameEnd = Add<GameEnd>(end, "EndGameObject", screen, "MainMenuButton", mainMenu, "MainMenuConfirmation", confirmation,
             "NoButton", no, "EventSystemObj", eventSystem, "PlayerData", end.GetComponent<Player1Data>(), "LootAmountText", loot);
+        restart.GetComponent<Button>().onClick.AddListener(gameEnd.RestartLevel);
+        mainMenu.GetComponent<Button>().onClick.AddListener(() => gameEnd.DisplayMainMenuConfirmation(true));
+        no.GetComponent<Button>().onClick.AddListener(() => gameEnd.DisplayMainMenuConfirmation(false));
     }
 }

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using XInputDotNetPure;
 
@@ -100,9 +101,12 @@ public class Runner
         return texts;
     }
 
+    /// <summary>The texts that changed since the last call, and the selected button (highlighted on screen) when it changed.</summary>
     public IEnumerable<string> ChangedTexts()
     {
         var now = Texts();
+        EventSystem events = UnityEngine.Object.FindObjectOfType<EventSystem>();
+        if (events != null && events.currentSelectedGameObject) now["[selected]"] = Path(events.currentSelectedGameObject.transform);
         foreach (var pair in now)
             if (!shown.TryGetValue(pair.Key, out string old) || old != pair.Value) yield return pair.Key + ": " + pair.Value;
         shown.Clear();

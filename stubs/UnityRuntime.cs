@@ -38,13 +38,18 @@ namespace UnityEngine
         A, C, D, E, F, O, P, S, W,
         Keypad0, Keypad1, Keypad2, Keypad3,
         KeypadPlus, KeypadMinus, KeypadEnter, RightArrow, LeftArrow,
+        UpArrow, DownArrow, Escape, Backspace,
     }
 
-    /// <summary>Reads what the host holds this frame (Input.Hold), like the keyboard and input axes.</summary>
+    /// <summary>Reads what the host holds this frame (Input.Hold), like the keyboard and input axes. A connected
+    /// pad reads as a joystick: its buttons are keys, its D-pad and left stick move the Horizontal and Vertical
+    /// axes, Start holds Pause, B holds Cancel, A is Submit.</summary>
     public static class Input
     {
+        const float StickDeadZone = 0.5f;
         static HashSet<KeyCode> held = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>(), next = new HashSet<KeyCode>();
         static Dictionary<string, float> axes = new Dictionary<string, float>(), nextAxes = new Dictionary<string, float>();
+        static HashSet<string> padButtons = new HashSet<string>(), previousPadButtons = new HashSet<string>();
 
         /// <summary>The host: these keys and axes are held from the next frame on.</summary>
         public static void Hold(IEnumerable<KeyCode> keys, IDictionary<string, float> axisValues)
@@ -52,14 +57,67 @@ namespace UnityEngine
             next = new HashSet<KeyCode>(keys);
             nextAxes = new Dictionary<string, float>(axisValues);
         }
-        internal static void BeginFrame() { held = next; axes = nextAxes; }
-        internal static void EndFrame() { previous = held; }
-        internal static void Clear() { held.Clear(); previous.Clear(); next = new HashSet<KeyCode>(); axes.Clear(); nextAxes = new Dictionary<string, float>(); }
+        internal static void BeginFrame()
+        {
+            held = next;
+            axes = nextAxes;
+            padButtons = new HashSet<string>();
+            foreach (XInputDotNetPure.PlayerIndex pad in Enum.GetValues(typeof(XInputDotNetPure.PlayerIndex)))
+            {
+                XInputDotNetPure.GamePadButtons b = XInputDotNetPure.GamePad.GetState(pad).Buttons;
+                var pressed = new[] { ("A", b.A), ("B", b.B), ("X", b.X), ("Y", b.Y), ("Back", b.Back), ("Start", b.Start), ("LeftStick", b.LeftStick),
+                    ("RightStick", b.RightStick), ("LeftShoulder", b.LeftShoulder), ("RightShoulder", b.RightShoulder) };
+                foreach (var button in pressed)
+                    if (button.Item2 == XInputDotNetPure.ButtonState.Pressed) padButtons.Add(pad + ":" + button.Item1);
+            }
+        }
+        internal static void EndFrame() { previous = held; previousPadButtons = padButtons; }
+        internal static void Clear()
+        {
+            held.Clear(); previous.Clear(); next = new HashSet<KeyCode>(); axes.Clear(); nextAxes = new Dictionary<string, float>();
+            padButtons.Clear(); previousPadButtons.Clear();
+        }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !previous.Contains(key); }
-        public static bool anyKeyDown { get { return held.Any(k => !previous.Contains(k)); } }
-        public static float GetAxisRaw(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
+        public static bool anyKeyDown { get { return held.Any(k => !previous.Contains(k)) || padButtons.Any(b => !previousPadButtons.Contains(b)); } }
+        public static float GetAxisRaw(string axisName)
+        {
+            switch (axisName)
+            {
+                case "Pause": return HeldAxis(axisName, KeyCode.Escape, "Start");
+                case "Cancel": return HeldAxis(axisName, KeyCode.Backspace, "B");
+                case "Horizontal": return Direction(KeyCode.LeftArrow, KeyCode.RightArrow, s => s.DPad.Left, s => s.DPad.Right, s => s.ThumbSticks.Left.X);
+                case "Vertical": return Direction(KeyCode.DownArrow, KeyCode.UpArrow, s => s.DPad.Down, s => s.DPad.Up, s => s.ThumbSticks.Left.Y);
+            }
+            return axes.TryGetValue(axisName, out float v) ? v : 0f;
+        }
+
+        /// <summary>Submit's button went down this frame: Return, or A on any pad.</summary>
+        internal static bool SubmitDown
+        {
+            get { return GetKeyDown(KeyCode.Return) || padButtons.Any(b => b.EndsWith(":A") && !previousPadButtons.Contains(b)); }
+        }
+
+        static float HeldAxis(string axisName, KeyCode key, string padButton)
+        {
+            bool pad = padButtons.Any(b => b.EndsWith(":" + padButton));
+            return GetKey(key) || pad ? 1f : axes.TryGetValue(axisName, out float v) ? v : 0f;
+        }
+
+        static float Direction(KeyCode negative, KeyCode positive, Func<XInputDotNetPure.GamePadState, XInputDotNetPure.ButtonState> padNegative,
+            Func<XInputDotNetPure.GamePadState, XInputDotNetPure.ButtonState> padPositive, Func<XInputDotNetPure.GamePadState, float> stick)
+        {
+            if (GetKey(negative) != GetKey(positive)) return GetKey(positive) ? 1f : -1f;
+            foreach (XInputDotNetPure.PlayerIndex pad in Enum.GetValues(typeof(XInputDotNetPure.PlayerIndex)))
+            {
+                XInputDotNetPure.GamePadState s = XInputDotNetPure.GamePad.GetState(pad);
+                if (!s.IsConnected) continue;
+                if (padNegative(s) != padPositive(s)) return padPositive(s) == XInputDotNetPure.ButtonState.Pressed ? 1f : -1f;
+                if (Mathf.Abs(stick(s)) > StickDeadZone) return stick(s);
+            }
+            return 0f;
+        }
     }
 
     public static class Debug

@@ -1,6 +1,8 @@
 // Plain stand-in for Unity's UI and event system, written for this project: graphics keep their colour,
 // text and canvas alpha (cross-fades reach their target over frames), sliders clamp, and the event
-// system tells a newly selected object OnSelect.
+// system tells a newly selected object OnSelect, moves the selection with the Horizontal and Vertical axes
+// and clicks the selected button on Submit.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -74,7 +76,11 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour { }
 
-    public class Button : Selectable { }
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : Events.UnityEvent { }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
 
     public class Slider : Selectable
     {
@@ -94,8 +100,22 @@ namespace UnityEngine.UI
     }
 }
 
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void Invoke() { foreach (UnityAction call in listeners.ToList()) call(); }
+    }
+}
+
 namespace UnityEngine.EventSystems
 {
+    using UnityEngine.UI;
+
     public interface ISelectHandler { void OnSelect(BaseEventData eventData); }
     public interface IPointerEnterHandler { }
     public interface IPointerExitHandler { }
@@ -123,9 +143,48 @@ namespace UnityEngine.EventSystems
             if (selected) foreach (ISelectHandler h in selected.GetComponents<ISelectHandler>()) h.OnSelect(data);
         }
 
+        bool moving;
+
         void Start()
         {
             if (firstSelectedGameObject != null) SetSelectedGameObject(firstSelectedGameObject);
+        }
+
+        /// <summary>A direction that starts moves the selection once; Submit clicks the selected button.</summary>
+        void Update()
+        {
+            var move = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
+            bool started = move != Vector2.zero && !moving;
+            moving = move != Vector2.zero;
+            GameObject selected = currentSelectedGameObject;
+            if (!selected || !selected.activeInHierarchy) return;
+            if (started)
+            {
+                Vector3 direction = Mathf.Abs(move.x) > Mathf.Abs(move.y) ? new Vector3(System.Math.Sign(move.x), 0, 0) : new Vector3(0, System.Math.Sign(move.y), 0);
+                Selectable next = Nearest(selected.transform.position, direction);
+                if (next != null) SetSelectedGameObject(next.gameObject);
+            }
+            else if (Input.SubmitDown)
+            {
+                Button button = selected.GetComponent<Button>();
+                if (button != null && button.enabled) button.onClick.Invoke();
+            }
+        }
+
+        /// <summary>The active, enabled Selectable (as FindObjectsOfType finds them) that lies closest along the direction, off-axis ones counting as farther.</summary>
+        static Selectable Nearest(Vector3 from, Vector3 direction)
+        {
+            Selectable best = null;
+            float bestDistance = float.MaxValue;
+            foreach (Selectable s in Object.FindObjectsOfType<Selectable>())
+            {
+                Vector3 offset = s.transform.position - from;
+                float along = Vector3.Dot(offset, direction);
+                if (along <= 0.001f) continue;
+                float distance = offset.sqrMagnitude / along;
+                if (distance < bestDistance) { best = s; bestDistance = distance; }
+            }
+            return best;
         }
     }
 }

@@ -60,7 +60,7 @@ public class MenuTests : IDisposable
     {
         var play = new Play("Splash").Feed("1 Space");
         Assert.Equal("Splash", Engine.SceneName);
-        play.Feed("2.5", "0.1 Space");
+        play.Feed("2.5", "0.1 pad1:Start");
         Assert.Equal("MainMenu", Engine.SceneName);
     }
 
@@ -73,21 +73,19 @@ public class MenuTests : IDisposable
         play.Feed("0.5");
         Assert.NotEqual(y, title.position.y);
         Assert.InRange(title.position.y, 280f, 320f);
-        play.Feed("2 pad1:A");
-        Assert.Equal(1500f, title.position.y, 1);
 
-        // Nothing moves the selection but the stand-in's EventSystem, so the test selects as Unity's input module would.
+        // The pad's D-pad moves the selection down to the credits button, then to Back.
         EventSystem events = UnityEngine.Object.FindObjectOfType<EventSystem>();
         Assert.Equal(new[] { "select" }, AudioSource.Played);
         Transform credits = Find("Canvas/Credits/CreditsGroup").transform;
         Image overlay = Find("Canvas/Credits/FadeOverlay").GetComponent<Image>();
         Assert.Equal(-Screen.width + 300f, credits.localPosition.y, 1);
-        events.SetSelectedGameObject(Find("Canvas/MenuBackgroundGroup/ButtonGroup/Button_Credits"));
-        play.Feed("1");
+        play.Feed("0.1 pad1:DPadDown", "1");
+        Assert.Equal("Button_Credits", events.currentSelectedGameObject.name);
         Assert.InRange(credits.localPosition.y, -Screen.width + 301f, Screen.height + 299f);
         Assert.Equal(0.75f, overlay.canvasRenderer.GetAlpha(), 3);
-        events.SetSelectedGameObject(Find("Canvas/Credits/Button_Back"));
-        play.Feed("0.2");
+        play.Feed("0.1 pad1:LeftY=-1", "0.2");
+        Assert.Equal("Button_Back", events.currentSelectedGameObject.name);
         Assert.Equal(-Screen.width + 300f, credits.localPosition.y, 1);
         Assert.Equal(0f, overlay.canvasRenderer.GetAlpha());
         events.currentSelectedGameObject.GetComponent<MenuSound>().OnPointerEnter(new PointerEventData(events));
@@ -100,7 +98,13 @@ public class MenuTests : IDisposable
         play.Feed("1");
         Assert.Equal(Vector3.one, background.localScale);
 
-        play.Feed("0.02 Space");
+        // A also starts the game; with TempStartGame off, the title's curve move can be seen.
+        GameObject start = Find("TempStartGame");
+        start.SetActive(false);
+        play.Feed("2 pad1:A");
+        Assert.Equal(1500f, title.position.y, 1);
+        start.SetActive(true);
+        play.Feed("0.1", "0.02 pad1:A");
         Assert.Equal("CameraTestScene", Engine.SceneName);
     }
 
@@ -175,17 +179,17 @@ public class MenuTests : IDisposable
         EventSystem events = UnityEngine.Object.FindObjectOfType<EventSystem>();
         Assert.Equal("Button_MainMenu", events.currentSelectedGameObject.name);
 
-        // The end screen's buttons call these.
+        // StatDisplay's own A/Return would leave the scene; off, the end screen's buttons are chosen with Return.
+        Find("Canvas").GetComponent<StatDisplay>().enabled = false;
         GameEnd end = Find("GameEndCanvas").GetComponent<GameEnd>();
-        end.DisplayMainMenuConfirmation(true);
+        play.Feed("0.1 Return");
         Assert.NotNull(Find("GameEndCanvas/EndScreen/MainMenuConfirmation"));
         Assert.Equal("Button_No", events.currentSelectedGameObject.name);
-        end.DisplayMainMenuConfirmation(false);
+        play.Feed("0.1", "0.1 Return");
         Assert.Null(Find("GameEndCanvas/EndScreen/MainMenuConfirmation"));
         Assert.Equal("Button_MainMenu", events.currentSelectedGameObject.name);
 
-        end.RestartLevel();
-        play.Feed("0.1");
+        play.Feed("0.1 UpArrow", "0.1 Return", "0.1");
         Assert.Equal("EndGame", Engine.SceneName);
         Assert.NotSame(end, Find("GameEndCanvas").GetComponent<GameEnd>());
         Assert.Equal("Wow. You didn't collect any loot...", play.Texts["GameEndCanvas/EndScreen/LootAmount"]);

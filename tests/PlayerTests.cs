@@ -226,12 +226,12 @@ public class PlayerTests : IDisposable
     }
 
     [Fact]
-    public void PauseStopsTimeBlinksCancelReturnsToThePauseMenuAndPauseResumes()
+    public void PauseStopsTimeBlinksOptionsCancelReturnsToThePauseMenuAndResumeResumes()
     {
         var play = Game();
         AudioSource music = GameObject.Find("GlobalEmitter").GetComponent<AudioSource>();
         music.Play();
-        play.Feed("0.1 Pause");
+        play.Feed("0.1 pad1:Start");
         GameObject menu = GameObject.Find("PauseMenu");
         Assert.False(music.isPlaying);
         Assert.Equal(0f, Time.timeScale);
@@ -241,14 +241,18 @@ public class PlayerTests : IDisposable
         play.Feed("1");
         Assert.Equal(time, Time.time);
         Assert.False(menu.transform.Find("PauseDot").GetComponent<Image>().enabled);
-        Object.FindObjectOfType<PauseController>().SwitchMenus("OptionsMenu");
+        play.Feed("0.1 DownArrow", "0.1 Return", "0.5");
         Assert.Equal("Button_Back", EventSystem.current.currentSelectedGameObject.name);
-        play.Feed("0.1 Cancel");
+        Assert.Equal(0f, GameObject.Find("OptionsMenu").transform.localPosition.y, 1);
+        play.Feed("0.1 Backspace", "0.5");
         Assert.Equal("Button_ResumeGame", EventSystem.current.currentSelectedGameObject.name);
-        play.Feed("0.1 Pause", "0.5");
+        Assert.Equal(0f, menu.transform.localPosition.y, 1);
+        play.Feed("0.1 Return", "0.5");
         Assert.True(music.isPlaying);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(menu.activeSelf);
+        play.Feed("0.1 Escape");
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]
