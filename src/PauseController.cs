@@ -102,6 +102,7 @@ public class PauseController : MonoBehaviour
                 StartCoroutine(DelayDeactvation(PauseMenu, AnimateTime));
                 // CurrentMenu must be cleared, since SwitchMenus tweens whatever it holds.
                 CurrentMenu = null;
+                EventSystem.SetSelectedGameObject(null);
             }
         }
     }

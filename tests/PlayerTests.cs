@@ -253,6 +253,11 @@ public class PlayerTests : IDisposable
         Assert.False(menu.activeSelf);
         play.Feed("0.1 Escape");
         Assert.Equal(0f, Time.timeScale);
+
+        // Resumed from the options menu, no hidden button stays chosen for the next Return.
+        play.Feed("0.1 DownArrow", "0.1 Return", "0.1 Escape", "0.5", "0.1 Return");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(EventSystem.current.currentSelectedGameObject);
     }
 
     [Fact]
