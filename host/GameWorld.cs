@@ -82,12 +82,20 @@ public static partial class Scenes
             Add<SpiderSM>(go, "attackDist", 4f, "sideJumpForce", 10f);
         });
 
-        MeteorPrefab = Prefab("Meteor", go =>
+        // The meteors event, made at a planet's centre: six meteors 40 m out that fall straight in at 12 m/s.
+        MeteorPrefab = Prefab("MeteorsEvent", meteors =>
         {
-            Add<MeteorLogic>(go, "explosionSfx", Named<AudioClip>("MeteorExplosion"), "LevelEdge", 1000f);
-            Add<Rigidbody>(go, "useGravity", false);
-            go.AddComponent<SphereCollider>();
-            go.AddComponent<MeshRenderer>();
+            Add<DestroyAfterTime>(meteors, "TimeBeforeDestroy", 15f);
+            foreach (Vector3 from in new[] { Vector3.up, -Vector3.up, Vector3.right, -Vector3.right, Vector3.forward, -Vector3.forward })
+            {
+                GameObject go = Obj("Meteor", meteors.transform);
+                go.transform.localPosition = from * 40;
+                Add<Move>(go, "Movement", from * -0.2f);
+                Add<MeteorLogic>(go, "explosionSfx", Named<AudioClip>("MeteorExplosion"), "LevelEdge", 1000f);
+                Add<Rigidbody>(go, "useGravity", false);
+                go.AddComponent<SphereCollider>();
+                go.AddComponent<MeshRenderer>();
+            }
         });
 
         GameObject bullet = Prefab("Bullet", go =>

@@ -26,7 +26,7 @@ public class DropLootOnDeath : MonoBehaviour
 
 	void OnDeath ()
 	{
-		GameObject LootInstance = (GameObject)Instantiate (LootObject, transform.position + transform.InverseTransformDirection (LocalSpawnOffset), transform.rotation);
+		GameObject LootInstance = (GameObject)Instantiate (LootObject, transform.position + transform.TransformDirection (LocalSpawnOffset), transform.rotation);
 		Rigidbody LootBody = LootInstance.GetComponent<Rigidbody> ();
 		RespectPlanet respect = LootInstance.GetComponent<RespectPlanet> ();
 		if (respect != null) {

@@ -208,14 +208,14 @@ public class EventManager : MonoBehaviour
 
     private void CallEvent(EVENTS calledEvent)
     {
-        // A planet is picked for every event type. Meteors only prints it and notifies the HUD
-        // with planet 0.
+        // A planet is picked for every event type.
         int choice = ChooseRandomIncompletePlanet();
         switch(calledEvent)
         {
             case EVENTS.Meteors:
             {
-                    StartCoroutine(NotifyHUD(14.9f, EVENTS.Meteors, 0));
+                    Instantiate(MeteorsEvent, PlanetData.planetObjects[choice].transform.position, Quaternion.identity);
+                    StartCoroutine(NotifyHUD(14.9f, EVENTS.Meteors, choice));
                     print("METEORS INCOMING TO PLANET " + choice);
                     break;
             }

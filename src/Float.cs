@@ -53,12 +53,12 @@ public class Float : MonoBehaviour {
     {
         Active = true;
     }
-    //Store the object's local position as the starting position
+    //Store the object's position in the chosen frame as the starting position
     void Start()
     {
         // Captured once, so moving the object after Start does not move the point it floats
         // around.
-        StartingPosition = transform.localPosition;
+        StartingPosition = WorldOrLocal == FrameOfReference.World ? transform.position : transform.localPosition;
         //Set the animtion curve pre and post wrap mode to PingPong to
         //allow unity to fill in while evaluating values from the curve 
         FloatCurve.preWrapMode = WrapMode.PingPong;

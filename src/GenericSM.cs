@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Chases a sensed player. Within attackDist, and with its cooldown run out, it switches to Attack,
-/// which attacks every 1.4 s.
+/// which attacks once after 1.4 s and goes back to RunTowards.
 /// </summary>
 public class GenericSM : InputBase
 {
@@ -201,6 +201,7 @@ public class GenericSM : InputBase
             SMUtils.Attack(gameObject, attackOffset, attackSize, scaleDamageWithSize, damage);
 
             attackTimer = 1.4f;
+            ChangeCurrentState(GenericStates.RunTowards);
             return;
         }
         else

@@ -6,7 +6,7 @@ using UnityEngine;
 /// pad of the HUDController's PlayerIndex (on this object or a parent). Each frame it calls the
 /// subscribers of every action whose input starts that frame: a move when the left or right
 /// stick passes the dead zone or the D-pad is pressed in that direction, Select on A, Cancel and
-/// JumpMenu on B, Pause on Start.
+/// JumpMenu on B, Pause on Start. While the game is paused it takes no input.
 /// </summary>
 public class MenuInput : MonoBehaviour
 {
@@ -42,6 +42,12 @@ public class MenuInput : MonoBehaviour
 
     void Update()
     {
+        // The jump menu's fades run on Time.deltaTime, so they would never end while paused.
+        if (Time.timeScale == 0)
+        {
+            return;
+        }
+
         if (HUDController == null)
         {
             HUDController = GetComponentInParent<HUDController>();

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Interpolates from the start pose toward Movement and ScaleTransformation, which are targets
-/// rather than deltas.
+/// Interpolates from the start pose toward Movement, RotationalMovement (Euler angles) and
+/// ScaleTransformation, which are targets rather than deltas.
 /// </summary>
 public class MoveOnCurve : MonoBehaviour {
     public enum Relativity
@@ -36,8 +36,6 @@ public class MoveOnCurve : MonoBehaviour {
             StartPosition = transform.position;
         else
             StartPosition = transform.localPosition;
-        // StartRotation, RotationalCurve and RotationDuration are stored but never applied in
-        // Update.
         StartRotation = transform.localRotation.eulerAngles;
         StartScale = transform.localScale;
     }
@@ -62,6 +60,7 @@ public class MoveOnCurve : MonoBehaviour {
             transform.position = StartPosition + ((Movement - StartPosition) * MovementCurve.Evaluate(Timer / MovementDuration));
         else
 		    transform.localPosition = StartPosition + ((Movement - StartPosition) * MovementCurve.Evaluate(Timer / MovementDuration));
+        transform.localRotation = Quaternion.Euler(StartRotation + ((RotationalMovement - StartRotation) * RotationalCurve.Evaluate(Timer / RotationDuration)));
         transform.localScale = StartScale + ((ScaleTransformation - StartScale) * ScaleCurve.Evaluate(Timer / ScaleDuration));
 	}
 }

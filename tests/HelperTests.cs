@@ -40,12 +40,12 @@ public class HelperTests
     [InlineData("World", 6f, 5f)] // start .. start + offset / 2
     public void FloatBobsOnItsCurve(string frame, float top, float bottom)
     {
-        var go = Obj("Float", new Vector3(0, 5, 0));
+        var go = Obj("Float", new Vector3(0, 5, 0), Obj("Parent", new Vector3(100, 0, 0)).transform);
         Put<Float>(go, "FloatOffset", new Vector3(0, 2, 0), "WorldOrLocal", EnumOf(typeof(Float), "WorldOrLocal", frame));
         Run(1f);
-        Near(new Vector3(0, top, 0), go.transform.position);
+        Near(new Vector3(100, top, 0), go.transform.position);
         Run(1f);
-        Near(new Vector3(0, bottom, 0), go.transform.position);
+        Near(new Vector3(100, bottom, 0), go.transform.position);
     }
 
     [Fact]
@@ -77,11 +77,13 @@ public class HelperTests
     public void MoveOnCurveEasesToItsTargets()
     {
         var go = Obj("Curver", new Vector3(1, 0, 0));
-        Put<MoveOnCurve>(go, "Movement", new Vector3(3, 0, 0), "ScaleTransformation", Vector3.one * 2, "ScaleDuration", 2f);
+        Put<MoveOnCurve>(go, "Movement", new Vector3(3, 0, 0), "RotationalMovement", new Vector3(0, 90, 0), "ScaleTransformation", Vector3.one * 2, "ScaleDuration", 2f);
         Run(0.5f);
         Near(new Vector3(2, 0, 0), go.transform.position);
+        Close(45f, go.transform.eulerAngles.y);
         Run(2f);
         Near(new Vector3(3, 0, 0), go.transform.position);
+        Close(90f, go.transform.eulerAngles.y);
         Near(Vector3.one * 2, go.transform.localScale);
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -249,6 +250,20 @@ public class PlayerTests : IDisposable
         Assert.True(music.isPlaying);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(menu.activeSelf);
+    }
+
+    [Fact]
+    public void WhilePausedThePadLeavesTheJumpMenuAloneAndAfterwardsBOpensIt()
+    {
+        var play = Game();
+        GameObject menu = Hud(0).Find("JumpMenu").gameObject;
+        // A time limit, since the jump menu's fades once spun forever on the paused zero deltaTime.
+        var paused = new Thread(() => play.Feed("0.1 Pause", "0.2", "0.1 pad1:B", "0.3", "0.1 pad1:B")) { IsBackground = true };
+        paused.Start();
+        Assert.True(paused.Join(TimeSpan.FromSeconds(30)));
+        Assert.False(menu.activeSelf);
+        play.Feed("0.1 Pause", "0.5", "0.1 pad1:B", "0.6");
+        Assert.True(menu.activeSelf);
     }
 
     [Fact]

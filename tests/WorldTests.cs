@@ -132,6 +132,14 @@ public class WorldTests : IDisposable
         play.Feed("4");
         Assert.NotEqual("Wander", State(creature));
         Assert.True(hurt);
+
+        // Put on the planet's far side, out of sensing, it ends its attack and wanders again (the Rollie's
+        // RolySM leaves Attack to EnemyInput and Combat).
+        if (species == 1) return;
+        Vector3 planet = PlanetData.planetObjects[0].transform.position;
+        creature.transform.position = planet - (PlayerData.Players[0].transform.position - planet);
+        play.Feed("3");
+        Assert.Equal("Wander", State(creature));
     }
 
     [Fact]
@@ -183,11 +191,44 @@ public class WorldTests : IDisposable
     }
 
     [Fact]
+    public void MeteorsFallOntoTheChosenPlanetWhichAloneIsTold()
+    {
+        var play = Game().Feed("0.1 Keypad1", "0.5");
+        var told = new List<int>();
+        for (int p = 0; p < 5; p++)
+        {
+            int planet = p;
+            PlanetData.PlanetEventsDelegates[p] += (e, on) => told.Add(planet);
+        }
+        typeof(EventManager).GetMethod("CallEvent", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(Object.FindObjectOfType<EventManager>(), new object[] { EVENTS.Meteors });
+        int chosen = int.Parse(log.Single(l => l.StartsWith("METEORS INCOMING")).Split(' ').Last());
+        Assert.Equal(new[] { chosen }, told);
+
+        Vector3 centre = PlanetData.planetObjects[chosen].transform.position;
+        MeteorLogic[] meteors = Object.FindObjectsOfType<MeteorLogic>();
+        Assert.NotEmpty(meteors);
+        Assert.All(meteors, m => Assert.Equal(40, Vector3.Distance(centre, m.transform.position), 3));
+        AudioSource.Played.Clear();
+        play.Feed("1");
+        Assert.All(meteors.Where(m => m), m => Assert.True(Vector3.Distance(centre, m.transform.position) < 30));
+        play.Feed("3");
+        Assert.All(meteors, m => Assert.True(m == null));
+        Assert.Equal(meteors.Length, AudioSource.Played.Count(n => n == "MeteorExplosion"));
+    }
+
+    [Fact]
     public void KilledCreaturesDropLootThatAddsToThePlayerWhoTouchesIt()
     {
         var play = Game();
         int creatures = Creatures(0).Count;
         Func<float> loot = () => PlayerData.GetInfo(0, PlayerData.Values.Loot);
+        // A creature on the planet's side, its up along x: its loot starts its offset of one up, above the ground.
+        Transform planet = PlanetData.planetObjects[0].transform, side = Creatures(0)[0].transform;
+        side.position = planet.position + Vector3.right * planet.localScale.x / 2;
+        side.up = Vector3.right;
+        side.GetComponent<Health>().DecreaseHealth(1000);
+        Assert.True(Vector3.Distance(side.position + Vector3.right, Object.FindObjectOfType<LootObject>().transform.position) < 0.01f);
         play.Feed("0.1 Keypad1", "0.5");
         LootObject[] drops = Object.FindObjectsOfType<LootObject>();
         Assert.Equal(10 * creatures, 10 * drops.Length + loot());
@@ -329,6 +370,7 @@ public class WorldTests : IDisposable
         PlanetData.maxGrowthRates = new List<float> { 0, 0 };
         PlanetData.PlanetEventsDelegates = new List<EventDelegate> { (e, on) => { }, (e, on) => { } };
         var events = new GameObject("Events").AddComponent<EventManager>();
+        events.MeteorsEvent = new GameObject("MeteorsEvent");
         Engine.Step();
 
         foreach (int stage in new[] { 0, 4 })
