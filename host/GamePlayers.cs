@@ -1,7 +1,5 @@
 // The game scene's players' side: the multiplayer manager, player, camera and HUD prefabs, pause menu.
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -92,7 +90,6 @@ public static partial class Scenes
         GameObject model = Obj("Model", player.transform, typeof(Animator));
         Add<Float>(model, "FloatOffset", new Vector3(0, 0.1f, 0));
         Add<IK_Test>(model, "IK_Object", gun.transform);
-        Add<FlipOnDeath>(model, "newUp", Enum.ToObject(typeof(FlipOnDeath).GetNestedType("Direction", BindingFlags.NonPublic), 1));
         Animator animator = model.GetComponent<Animator>();
         Add<Player>(player, "MeshRenderer", Obj("Body", model.transform, typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>(),
             "ShipMeshRender", Obj("Ship", model.transform, typeof(MeshRenderer)).GetComponent<MeshRenderer>(),

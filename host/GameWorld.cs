@@ -65,9 +65,9 @@ public static partial class Scenes
         });
         RolliePrefab = Creature("Rollie", loot, go =>
         {
-            Add<RolySM>(go, roam);
-            Add<EnemyInput>(go, "SensingDistance", 8f, "StoppingDistance", 8f, "AttackRange", 2.5f, "ForwardCheckDistance", 1f,
+            Add<EnemyInput>(go, "SensingDistance", 8f, "StoppingDistance", 1.5f, "AttackRange", 2.5f, "ForwardCheckDistance", 1f,
                 "RandomMoveTimeRange", new Vector2(1, 3), "RandomStationaryTimeRange", new Vector2(1, 2));
+            Add<RolySM>(go, roam);
             Add<Combat>(go, "AttackSize", 3f, "TimeBetweenAttacks", 1.5f, "AttackOffset", new Vector3(0, 0.5f, 1f), "Damage", 8f);
         });
         WurmPrefab = Creature("Wurm", loot, go =>
@@ -102,7 +102,9 @@ public static partial class Scenes
         {
             StartingWeapon.GetComponent<WeaponInfo>(),
             Weapon(WEAPON_ARCHETYPE.MachineGun, bullet, "Damage", 5f, "FireRate", 0.1f, "HeatRate", 8f, "QtyPerShot", 1).GetComponent<WeaponInfo>(),
-            Weapon(WEAPON_ARCHETYPE.ShotGun, bullet, "Damage", 6f, "FireRate", 0.8f, "HeatRate", 25f, "QtyPerShot", 6, "Inaccuracy", 0.1f).GetComponent<WeaponInfo>()
+            Weapon(WEAPON_ARCHETYPE.ShotGun, bullet, "Damage", 6f, "FireRate", 0.8f, "HeatRate", 25f, "QtyPerShot", 6, "Inaccuracy", 0.1f).GetComponent<WeaponInfo>(),
+            Weapon(WEAPON_ARCHETYPE.RailCannon, bullet, "Damage", 25f, "FireRate", 1f, "HeatRate", 30f, "QtyPerShot", 1, "ProjectileSpeed", 60f,
+                "ChargeRequirement", 1f, "BlastRadius", 3f, "BlastDamage", 15f, "BlastForce", 5f).GetComponent<WeaponInfo>()
         };
     }
 
@@ -138,7 +140,8 @@ public static partial class Scenes
         Add<AiInput>(agent, "Target", playerSpawnpoints);
     }
 
-    /// <summary>A creature on layer 12 that keeps to its planet, with its machine first so Movement reads it, loot and face.</summary>
+    /// <summary>A creature on layer 12 that keeps to its planet, with its input first so Movement reads it, loot, a model that
+    /// tilts as it moves, and in it the body that flips and sinks once the creature is dead, with its face.</summary>
     static GameObject Creature(string name, GameObject loot, System.Action<GameObject> machine)
     {
         return Prefab(name, go =>
@@ -149,9 +152,10 @@ public static partial class Scenes
             Add<RespectPlanet>(go, "Gravity", 20f, "MaintainOrientation", true);
             machine(go);
             Add<Movement>(go, "MoveSpeed", 3f, "RotationSpeed", 2f, "JumpPower", 5f);
-            Add<Health>(go, "MaximumHealth", 30f, "DeathTime", 1f, "ScaleWithSize", true);
+            Add<Health>(go, "MaximumHealth", 30f, "DeathTime", 2f, "ScaleWithSize", true);
             Add<DropLootOnDeath>(go, "LootObject", loot, "LocalSpawnOffset", new Vector3(0, 1, 0), "LaunchSpeed", 0.2f);
-            GameObject body = Obj("Body", go.transform, typeof(SkinnedMeshRenderer), typeof(RotateTopTowardVelocity));
+            GameObject model = Obj("Model", go.transform, typeof(RotateTopTowardVelocity));
+            GameObject body = Obj("Body", model.transform, typeof(SkinnedMeshRenderer), typeof(FlipOnDeath));
             Add<ColorToPlanet>(go, "MeshToRecolor", body.GetComponent<SkinnedMeshRenderer>());
             Add<RandomizeFace>(go, "SpriteRender", Obj("Face", body.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>(),
                 "Faces", new[] { Named<Sprite>(name + "Happy"), Named<Sprite>(name + "Angry"), Named<Sprite>(name + "Sleepy") });

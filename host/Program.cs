@@ -12,8 +12,14 @@ public static class Program
     /// <summary>dotnet run --project host -- [scene] [players]; stdin lines are "seconds token...".</summary>
     public static int Main(string[] args)
     {
+        int players = -1;
+        if (args.Length > 1 && (!int.TryParse(args[1], out players) || players < 1 || players > 4))
+        {
+            Console.Error.WriteLine("usage: dotnet run --project host -- [scene] [players, 1 to 4]");
+            return 2;
+        }
         var runner = new Runner();
-        runner.Start(args.Length > 0 ? args[0] : "0", args.Length > 1 ? int.Parse(args[1]) : -1);
+        runner.Start(args.Length > 0 ? args[0] : "0", players);
         string line;
         while ((line = Console.In.ReadLine()) != null)
         {
@@ -90,13 +96,17 @@ public class Runner
             new GamePadTriggers(f("LeftTrigger"), f("RightTrigger")));
     }
 
-    /// <summary>Each active text on screen, as "path: text".</summary>
+    /// <summary>Each active text on screen, as "path: text", and each active slider, as "path: value".</summary>
     public static Dictionary<string, string> Texts()
     {
         var texts = new Dictionary<string, string>();
         foreach (GameObject go in Engine.Objects)
+        {
             foreach (Text t in go.GetComponents<Text>())
                 if (go.activeInHierarchy && t.enabled) texts[Path(go.transform)] = t.text;
+            foreach (Slider s in go.GetComponents<Slider>())
+                if (go.activeInHierarchy && s.enabled) texts[Path(go.transform)] = s.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+        }
         return texts;
     }
 

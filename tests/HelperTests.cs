@@ -156,13 +156,16 @@ public class HelperTests
     public void SmoothLookAtTurnsGraduallyOntoItsTarget()
     {
         var target = Obj("Target", new Vector3(0, 0, 10));
+        target.transform.rotation = Quaternion.Euler(0, 90, 0);
         var looker = Obj("Looker", Vector3.zero);
-        looker.transform.rotation = Quaternion.Euler(0, 90, 0);
-        Put<SmoothLookAt>(looker, "Target", target.transform);
+        looker.transform.rotation = Quaternion.Euler(0, -90, 0);
+        // The offset is in the target's frame, whose forward is world right: the focal point is (10, 0, 10).
+        Put<SmoothLookAt>(looker, "Target", target.transform, "TargetLocalOffset", new Vector3(0, 0, 10));
+        Vector3 focal = new Vector3(1, 0, 1).normalized;
         Run(0.05f);
-        Assert.InRange(Vector3.Angle(Vector3.forward, looker.transform.forward), 5f, 85f);
+        Assert.InRange(Vector3.Angle(focal, looker.transform.forward), 5f, 130f);
         Run(1f);
-        Near(Vector3.forward, looker.transform.forward);
+        Near(focal, looker.transform.forward);
     }
 
     static GameObject Body(Vector3 velocity)
@@ -180,6 +183,7 @@ public class HelperTests
         Run(1f);
         Close(20f, Vector3.Angle(Vector3.forward, model.transform.forward), 0.1f);
         Assert.True(model.transform.forward.x > 0);
+        Near(Vector3.up, model.transform.up);
     }
 
     [Fact]

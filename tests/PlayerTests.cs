@@ -54,6 +54,8 @@ public class PlayerTests : IDisposable
     [Fact]
     public void AfterTheIntroEachPlayerHasACameraInSplitScreenAndAHud()
     {
+        Assert.Equal(2, Program.Main(new[] { "CameraTestScene", "5" }));
+        Assert.Equal(2, Program.Main(new[] { "CameraTestScene", "two" }));
         var play = new Play("CameraTestScene", 3).Feed("1.5");
         Assert.Empty(Object.FindObjectsOfType<Player>());
         play.Feed("0.6");
@@ -143,13 +145,12 @@ public class PlayerTests : IDisposable
         Assert.Equal("9899", GameObject.Find("DamageNumber(Clone)").GetComponentInChildren<Text>().text);
         Assert.Equal("DEAD", HudText(1, "JumpGroup/JumpText"));
         Assert.Equal("0", HudText(1, "HealthShieldGroup/HealthValue"));
-        Transform model = P(1).transform.Find("Model");
-        Assert.True(Vector3.Angle(model.up, P(1).transform.up) > 30);
         Assert.Equal("Press X to Revive\n+ 25¢", GameObject.Find("ReviveIndicator(Clone)").GetComponentInChildren<Text>().text);
         float loot = PlayerData.Loot[0];
         play.Feed("0.1 pad1:X", "1.2");
         Assert.False(PlayerData.PlayerDead[1]);
         Assert.Equal(100f, Info(1, PlayerData.Values.Health));
+        Assert.True(Vector3.Angle(P(1).transform.Find("Model").up, P(1).transform.up) < 1);
         Assert.Equal(new[] { loot + 25, 112f }, PlayerData.Loot.Take(2));
         Assert.False(lost);
         play.Feed("0.1 Keypad3");

@@ -52,10 +52,11 @@ public class WorldTests : IDisposable
         return creature;
     }
 
+    /// <summary>The state of the creature's first machine that runs states (the Rollie's EnemyInput runs none; its RolySM does).</summary>
     static string State(GameObject creature)
     {
-        return typeof(StateMachine).GetField("CurrentState", BindingFlags.NonPublic | BindingFlags.Instance)
-            .GetValue(creature.GetComponent<StateMachine>()).ToString();
+        FieldInfo state = typeof(StateMachine).GetField("CurrentState", BindingFlags.NonPublic | BindingFlags.Instance);
+        return creature.GetComponents<StateMachine>().Select(machine => state.GetValue(machine)).First(s => s != null).ToString();
     }
 
     static float Hue(Color color)
@@ -105,10 +106,19 @@ public class WorldTests : IDisposable
         }
 
         float greeblets = PlanetData.enemyCount[0][0];
-        Creatures(0, 0)[0].DecreaseHealth(1000);
+        Health dead = Creatures(0, 0)[0];
+        dead.DecreaseHealth(1000);
         play.Feed("0.1");
         Assert.Equal(greeblets - 1, PlanetData.enemyCount[0][0]);
         Assert.Equal(PlanetData.TotalEnemies(0) + " x", play.Texts.Single(t => t.Key.EndsWith("PestGroup/PestValue")).Value);
+        // The body flips, then sinks before the creature goes.
+        Transform body = dead.transform.Find("Model/Body");
+        play.Feed("0.8");
+        Assert.True(Vector3.Angle(body.up, dead.transform.up) > 150);
+        play.Feed("0.8");
+        Assert.True(body.localPosition.y < -0.5f);
+        play.Feed("0.5");
+        Assert.False(dead);
 
         // Grown to the ideal, as a long mating season would.
         PlanetData.maxGrowthRates[1] = 100;
@@ -119,9 +129,9 @@ public class WorldTests : IDisposable
 
     [Theory]
     [InlineData(0, 5f)]
-    [InlineData(1, 1.5f)]
+    [InlineData(1, 5f)]
     [InlineData(2, 5f)]
-    public void ACreatureNearALivingPlayerLeavesWanderAndHurtsIt(int species, float distance)
+    public void ACreatureNearALivingPlayerLeavesWanderClosesInAndHurtsIt(int species, float distance)
     {
         var play = Game();
         bool hurt = false;
@@ -131,6 +141,7 @@ public class WorldTests : IDisposable
 
         play.Feed("4");
         Assert.NotEqual("Wander", State(creature));
+        Assert.True(Vector3.Distance(creature.transform.position, PlayerData.Players[0].transform.position) < 2.5f);
         Assert.True(hurt);
     }
 
@@ -152,6 +163,35 @@ public class WorldTests : IDisposable
         Assert.Equal("CameraTestScene", Engine.SceneName);
         play.Feed("1");
         Assert.Equal("EndGame", Engine.SceneName);
+    }
+
+    [Fact]
+    public void YReachesTheRailCannonThatChargesWhileTheTriggerIsHeldAndWhoseBlastHurtsTheCreatureBesideTheOneItHits()
+    {
+        var play = Game();
+        Health first = OnlyBeforePlayer(play, 0, 12).GetComponent<Health>();
+        PlanetData.enemyCount[0][0]++;
+        play.Feed("0.1 pad1:Y", "0.1", "0.1 pad1:Y", "0.1", "0.1 pad1:Y", "0.5 pad1:RightTrigger=1");
+        Transform hud = PlayerData.Players[0].GetComponent<PlayerHud>().HudObject;
+        Assert.Equal("Rail Cannon", hud.Find("WeaponsGroup/PrimaryWeaponText").GetComponent<UnityEngine.UI.Text>().text);
+        var charge = hud.Find("ChargeSlider").GetComponent<UnityEngine.UI.Slider>();
+        Assert.InRange(charge.value, 30, 70);
+        Assert.Equal(PlayerData.GetInfo(0, PlayerData.Values.Charge), charge.value);
+
+        for (int i = 0; i < 60 && !Object.FindObjectOfType<ProjectileV2>(); i++)
+        {
+            play.Feed("0.02 pad1:RightTrigger=1");
+        }
+        ProjectileV2 shot = Object.FindObjectOfType<ProjectileV2>();
+        // The shot flies into the first creature, the second stands beside it.
+        Health second = Creatures(0, 0).Single(h => h != first);
+        Vector3 path = shot.GetComponent<Rigidbody>().velocity.normalized;
+        first.transform.position = shot.transform.position + path * 2 - first.transform.up * 0.5f;
+        second.transform.position = first.transform.position + Vector3.Cross(path, first.transform.up).normalized * 1.5f;
+        float[] health = { first.CurrentHealth, second.CurrentHealth };
+        play.Feed("0.1");
+        Assert.True(first.CurrentHealth < health[0]);
+        Assert.True(second.CurrentHealth < health[1]);
     }
 
     [Fact]
