@@ -76,10 +76,10 @@ public class WorldTests : IDisposable
         for (int i = 0; i < 5; i++)
         {
             Transform planet = PlanetData.planetObjects[i].transform;
-            Assert.Equal(PlanetData.planetHues[i], Hue(planet.GetComponent<MeshRenderer>().material.color), 3);
+            Assert.Equal(PlanetData.planetHues[i], Hue(planet.GetComponent<MeshRenderer>().material.color), 0.001f);
             EnvironmentObject[] onIt = decorations.Where(d => Math.Abs((d.transform.position - planet.position).magnitude - planet.localScale.x / 2) < 0.01f).ToArray();
             Assert.NotEmpty(onIt);
-            Assert.All(onIt, d => Assert.Equal(PlanetData.planetHues[i], Hue(d.ObjectMeshRenderer.material.color), 3));
+            Assert.All(onIt, d => Assert.Equal(PlanetData.planetHues[i], Hue(d.ObjectMeshRenderer.material.color), 0.001f));
             Assert.Equal(i == 0, PlanetData.isJumpable[i]);
         }
         Assert.Equal(1f, PlanetData.positions.Max(p => p.magnitude), 3);
@@ -88,7 +88,7 @@ public class WorldTests : IDisposable
         Assert.Equal(4, spawns.Length);
         Transform home = PlanetData.planetObjects[0].transform;
         Assert.All(spawns, s => Assert.Same(home.gameObject, s.Planet));
-        Assert.All(spawns, s => Assert.Equal(home.localScale.x / 2 + 2, (s.transform.position - home.position).magnitude, 3));
+        Assert.All(spawns, s => Assert.Equal(home.localScale.x / 2 + 2, (s.transform.position - home.position).magnitude, 0.001f));
         Assert.Equal(15, (int)PlanetData.playerCount[0]);
     }
 
@@ -216,7 +216,7 @@ public class WorldTests : IDisposable
         int planet = int.Parse(line.Split(' ').Last());
         bool mating = line.StartsWith("MATING SEASON"), infestation = line.StartsWith("INFESTATION");
         Assert.True(mating || infestation || line.StartsWith("METEORS INCOMING"));
-        Assert.Equal(rates[planet] + (mating ? 0.85f : 0), PlanetData.maxGrowthRates[planet], 3);
+        Assert.Equal(rates[planet] + (mating ? 0.85f : 0), PlanetData.maxGrowthRates[planet], 0.001f);
         if (infestation)
         {
             Assert.Equal(counts[planet][1] + 7, PlanetData.enemyCount[planet][1]);
