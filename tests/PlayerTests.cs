@@ -85,7 +85,7 @@ public class PlayerTests : IDisposable
         CameraManager camera = P(0).GetComponent<CameraTarget>().CameraManager;
         Vector3 start = P(0).transform.position;
         play.Feed("1 W", "1 pad1:LeftY=1");
-        Assert.True(Vector3.Distance(start, P(0).transform.position) > 5);
+        Assert.True(Vector3.Distance(start, P(0).transform.position) > 5, "walked " + Vector3.Distance(start, P(0).transform.position) + " from " + start);
         Assert.InRange(body.Height, -0.2f, 0.3f);
         play.Feed("0.3 Space");
         Assert.True(body.Height > 1);
