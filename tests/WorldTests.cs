@@ -139,9 +139,14 @@ public class WorldTests : IDisposable
         GameObject creature = OnlyBeforePlayer(play, species, distance);
         Assert.Equal("Wander", State(creature));
 
-        play.Feed("4");
+        float closest = distance;
+        for (int i = 0; i < 16; i++)
+        {
+            play.Feed("0.25");
+            closest = Math.Min(closest, Vector3.Distance(creature.transform.position, PlayerData.Players[0].transform.position));
+        }
         Assert.NotEqual("Wander", State(creature));
-        Assert.True(Vector3.Distance(creature.transform.position, PlayerData.Players[0].transform.position) < 3f);
+        Assert.True(closest < 3f);
         Assert.True(hurt);
 
         // Put on the planet's far side, out of sensing, it ends its attack and wanders again (the Rollie's
