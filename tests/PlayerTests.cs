@@ -20,11 +20,13 @@ public class PlayerTests : IDisposable
         Engine.ThrowOnError = false;
     }
 
-    /// <summary>The game after its intro delay, with the players in and the home planet cleared by pad 1's cheat; it waits out
-    /// the dying creatures' last bites until every shield is full again.</summary>
+    /// <summary>The game after its intro delay, with the players in, no rocks or trees in their way, and the home planet cleared
+    /// by pad 1's cheat; it waits out the dying creatures' last bites until every shield is full again.</summary>
     static Play Game(int players = 1)
     {
-        var play = new Play("CameraTestScene", players).Feed("2.1", "0.1 pad1:LeftTrigger=1 pad1:DPadLeft", "1");
+        var play = new Play("CameraTestScene", players).Feed("2.1");
+        Array.ForEach(Object.FindObjectsOfType<EnvironmentObject>(), decoration => Object.Destroy(decoration.gameObject));
+        play.Feed("0.1 pad1:LeftTrigger=1 pad1:DPadLeft", "1");
         for (int i = 0; i < 10 && Enumerable.Range(0, players).Any(p => Info(p, PlayerData.Values.Shield) < 100); i++)
         {
             play.Feed("0.5");

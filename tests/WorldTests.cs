@@ -39,9 +39,11 @@ public class WorldTests : IDisposable
             && (species < 0 || h.EnemyType == ENEMY.Greeblet + species)).ToList();
     }
 
-    /// <summary>Spawns one more creature of the species on the home planet, kills the others there, and puts it before the player.</summary>
+    /// <summary>Spawns one more creature of the species on the home planet, kills the others there, clears the rocks and trees
+    /// that could stand between, and puts it before the player.</summary>
     static GameObject OnlyBeforePlayer(Play play, int species, float distance)
     {
+        Array.ForEach(Object.FindObjectsOfType<EnvironmentObject>(), decoration => Object.Destroy(decoration.gameObject));
         List<Health> others = Creatures(0);
         PlanetData.enemyCount[0][species]++;
         play.Feed("0.02");
