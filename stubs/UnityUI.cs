@@ -78,8 +78,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : Events.UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public Events.UnityEvent onClick { get; } = new Events.UnityEvent();
     }
 
     public class Slider : Selectable
