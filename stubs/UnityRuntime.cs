@@ -93,10 +93,10 @@ namespace UnityEngine
             return axes.TryGetValue(axisName, out float v) ? v : 0f;
         }
 
-        /// <summary>Submit's button went down this frame: Return, or A on any pad.</summary>
+        /// <summary>Submit's button went down this frame: Return, keypad Enter, Space, or A on any pad.</summary>
         internal static bool SubmitDown
         {
-            get { return GetKeyDown(KeyCode.Return) || padButtons.Any(b => b.EndsWith(":A") && !previousPadButtons.Contains(b)); }
+            get { return GetKeyDown(KeyCode.Return) || GetKeyDown(KeyCode.KeypadEnter) || GetKeyDown(KeyCode.Space) || padButtons.Any(b => b.EndsWith(":A") && !previousPadButtons.Contains(b)); }
         }
 
         static float HeldAxis(string axisName, KeyCode key, string padButton)

@@ -179,17 +179,16 @@ public class MenuTests : IDisposable
         EventSystem events = UnityEngine.Object.FindObjectOfType<EventSystem>();
         Assert.Equal("Button_MainMenu", events.currentSelectedGameObject.name);
 
-        // StatDisplay's own A/Return would leave the scene; off, the end screen's buttons are chosen with Return.
-        Find("Canvas").GetComponent<StatDisplay>().enabled = false;
+        // StatDisplay reads A and Return as "back to the menu"; the end screen's buttons are pressed with Space.
         GameEnd end = Find("GameEndCanvas").GetComponent<GameEnd>();
-        play.Feed("0.1 Return");
+        play.Feed("0.1 Space");
         Assert.NotNull(Find("GameEndCanvas/EndScreen/MainMenuConfirmation"));
         Assert.Equal("Button_No", events.currentSelectedGameObject.name);
-        play.Feed("0.1", "0.1 Return");
+        play.Feed("0.1", "0.1 Space");
         Assert.Null(Find("GameEndCanvas/EndScreen/MainMenuConfirmation"));
         Assert.Equal("Button_MainMenu", events.currentSelectedGameObject.name);
 
-        play.Feed("0.1 UpArrow", "0.1 Return", "0.1");
+        play.Feed("0.1 UpArrow", "0.1 Space", "0.1");
         Assert.Equal("EndGame", Engine.SceneName);
         Assert.NotSame(end, Find("GameEndCanvas").GetComponent<GameEnd>());
         Assert.Equal("Wow. You didn't collect any loot...", play.Texts["GameEndCanvas/EndScreen/LootAmount"]);
