@@ -62,9 +62,18 @@ public class PlanetAssetGenerator : MonoBehaviour
             numOfObjectSets++;
         if (GroupFour_DetailObjects.Length > 0)
             numOfObjectSets++;
-        // The chosen index counts non-empty groups, so an empty group before a filled one shifts
-        // which group is used.
+        // Without a filled group there is nothing to place.
+        if (numOfObjectSets == 0)
+            return;
+        // The chosen index counts non-empty groups, so each empty group at or before it moves it
+        // on to the next group.
         int assetTypeGenerate = Random.Range(0, numOfObjectSets);
+        if (GroupOne_DetailObjects.Length == 0)
+            assetTypeGenerate++;
+        if (assetTypeGenerate >= 1 && GroupTwo_DetailObjects.Length == 0)
+            assetTypeGenerate++;
+        if (assetTypeGenerate >= 2 && GroupThree_DetailObjects.Length == 0)
+            assetTypeGenerate++;
 
 
         //Generate Weights

@@ -244,14 +244,14 @@ public class SolarSystemManager : MonoBehaviour
         PlanetData.planetHues = new List<float>();
 
         // This must equal the number of planets GenerateSystem creates, because CreatePlanet
-        // indexes planetHues by planet count. With {3, 2} it is 1 + 3 + 2 × 3 = 10.
+        // indexes planetHues by planet count. Each level holds the product of the counts so far,
+        // so with {3, 2} it is 1 + 3 + 3 × 2 = 10 and with {3, 2, 2} 1 + 3 + 6 + 12 = 22.
         int iNumPlanets = 1;
+        int iLevelPlanets = 1;
         for (int i = 0; i < planetsPerIterations.Length; i++)
         {
-            if (i > 0)
-                iNumPlanets += planetsPerIterations[i] * planetsPerIterations[i - 1];
-            else
-                iNumPlanets += planetsPerIterations[i];
+            iLevelPlanets *= planetsPerIterations[i];
+            iNumPlanets += iLevelPlanets;
         }
         float fDistBetweenPlanets = 0.4f;
         float fDistCounter = UnityEngine.Random.Range(0f, fDistBetweenPlanets);

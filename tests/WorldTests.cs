@@ -92,6 +92,20 @@ public class WorldTests : IDisposable
         Assert.All(spawns, s => Assert.Same(home.gameObject, s.Planet));
         Assert.All(spawns, s => Assert.Equal(home.localScale.x / 2 + 2, (s.transform.position - home.position).magnitude, 0.001f));
         Assert.Equal(15, (int)PlanetData.playerCount[0]);
+
+        // A first group left empty: the filled second group decorates; with no group filled nothing is placed.
+        var generator = PlanetData.planetObjects[1].GetComponent<PlanetAssetGenerator>();
+        generator.GroupOne_DetailObjects = new GameObject[0];
+        generator.GenerateAssets(0.5f);
+        Assert.True(Object.FindObjectsOfType<EnvironmentObject>().Length > decorations.Length);
+        generator.GroupTwo_DetailObjects = new GameObject[0];
+        generator.GenerateAssets(0.5f);
+
+        // Three levels: each planet of a level gets the next level's count, 1 + 2 + 2 × 1 + 2 × 1 × 2 = 9 planets, one hue each.
+        var solar = Object.FindObjectOfType<SolarSystemManager>();
+        solar.planetsPerIterations = new[] { 2, 1, 2 };
+        solar.GenerateSystem();
+        Assert.Equal(9, PlanetData.planetHues.Count);
     }
 
     [Fact]
