@@ -44,7 +44,7 @@ public static partial class Scenes
             go.AddComponent<SphereCollider>();
             go.AddComponent<PopulatePlanet>();
             Add<PlanetAssetGenerator>(go, "GroupOne_DetailObjects", new[] { rock }, "GroupTwo_DetailObjects", new[] { tree },
-                "GroupThree_DetailObjects", new GameObject[0], "GroupFour_DetailObjects", new GameObject[0], "objectDensity", 0.05f);
+                "GroupThree_DetailObjects", new GameObject[0], "GroupFour_DetailObjects", new GameObject[0], "objectDensity", 0.0055f);
         });
         SpawnPointPrefab = Prefab("SpawnPoint", go => Add<SpawnPoint>(go, "DebugMesh", Named<Mesh>("SpawnMarker")));
 

@@ -222,9 +222,9 @@ public class PlanetAssetGenerator : MonoBehaviour
             }
 
 
-            // Footprint is x times z scale after instancing, so prefab scale counts toward density
-            // too.
-            MarkerSurfaceArea += (objectPlaced.transform.localScale.x * objectPlaced.transform.localScale.z) / planetSurfaceArea;
+            // Footprint is the square of the scale the spacing test uses, so the prefab's own scale
+            // counts toward neither.
+            MarkerSurfaceArea += (scl * scl) / planetSurfaceArea;
         }
     }
 }

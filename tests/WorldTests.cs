@@ -93,11 +93,28 @@ public class WorldTests : IDisposable
         Assert.All(spawns, s => Assert.Equal(home.localScale.x / 2 + 2, (s.transform.position - home.position).magnitude, 0.001f));
         Assert.Equal(15, (int)PlanetData.playerCount[0]);
 
-        // A first group left empty: the filled second group decorates; with no group filled nothing is placed.
+        // Prefabs of half scale: the footprint toward the density is the spacing's scale squared, so placing stops once
+        // the placed scales reach the density, not four times later (or never, on a full sphere).
         var generator = PlanetData.planetObjects[1].GetComponent<PlanetAssetGenerator>();
-        generator.GroupOne_DetailObjects = new GameObject[0];
+        GameObject pebble = Scenes.Prefab("Pebble", go =>
+        {
+            go.transform.localScale = Vector3.one * 0.5f;
+            Scenes.Add<EnvironmentObject>(go, "ObjectMeshRenderer", go.AddComponent<MeshRenderer>());
+            go.AddComponent<SphereCollider>();
+        });
+        GameObject[] trees = generator.GroupTwo_DetailObjects;
+        generator.GroupOne_DetailObjects = generator.GroupTwo_DetailObjects = new[] { pebble };
         generator.GenerateAssets(0.5f);
-        Assert.True(Object.FindObjectsOfType<EnvironmentObject>().Length > decorations.Length);
+        float area = Mathf.PI * generator.transform.localScale.x * generator.transform.localScale.x;
+        EnvironmentObject[] pebbles = Object.FindObjectsOfType<EnvironmentObject>().Except(decorations).ToArray();
+        Assert.InRange(pebbles.Sum(p => 4 * p.transform.localScale.x * p.transform.localScale.x) / area,
+            generator.objectDensity, generator.objectDensity + generator.maxScale * generator.maxScale / area);
+
+        // A first group left empty: the filled second group decorates; with no group filled nothing is placed.
+        generator.GroupOne_DetailObjects = new GameObject[0];
+        generator.GroupTwo_DetailObjects = trees;
+        generator.GenerateAssets(0.5f);
+        Assert.True(Object.FindObjectsOfType<EnvironmentObject>().Length > decorations.Length + pebbles.Length);
         generator.GroupTwo_DetailObjects = new GameObject[0];
         generator.GenerateAssets(0.5f);
 
