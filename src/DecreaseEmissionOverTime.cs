@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class DecreaseEmissionOverTime : MonoBehaviour {
-    public AnimationCurve EmissionCurve = AnimationCurve.EaseInOut(1, 1, 0, 0);
+    public AnimationCurve EmissionCurve = AnimationCurve.EaseInOut(0, 1, 1, 0);
     public float Duration = 10;
     private float StartingEmission;
 

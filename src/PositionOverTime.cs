@@ -11,7 +11,7 @@ public class PositionOverTime : MonoBehaviour
     float Timer = 0;
 
     public bool Fade = true;
-    public AnimationCurve FadeCurve = AnimationCurve.EaseInOut(1.0f, 1.0f, 0.0f, 0.0f);
+    public AnimationCurve FadeCurve = AnimationCurve.EaseInOut(0.0f, 1.0f, 1.0f, 0.0f);
     public float FadeTime = 1.0f;
 
     [HideInInspector]

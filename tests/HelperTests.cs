@@ -114,9 +114,12 @@ public class HelperTests
     {
         var go = Scenes.Ui("Score", null, typeof(Text));
         Put<PositionOverTime>(go, "Duration", 2f, "PositionOffset", new Vector3(0, 10, 0), "FadeCurve", AnimationCurve.EaseInOut(0, 1, 1, 0));
+        var plain = Scenes.Ui("Label", null, typeof(Text));
+        Put<PositionOverTime>(plain, "FadeTime", 4f); // the default fade curve falls from full alpha
         Run(1f);
         Near(new Vector3(0, 5, 0), go.transform.localPosition);
         Close(0f, go.GetComponent<Text>().color.a);
+        Close(0.84375f, plain.GetComponent<Text>().color.a);
     }
 
     [Fact]
@@ -207,9 +210,14 @@ public class HelperTests
         emission.rate = new ParticleSystem.MinMaxCurve(50f);
         var second = Put<ParticleSystem>(Obj("Sparks", Vector3.zero, go.transform));
         Put<DecreaseEmissionOverTime>(go, "Duration", 2f, "EmissionCurve", AnimationCurve.EaseInOut(0, 1, 1, 0));
+        var steam = Put<ParticleSystem>(Obj("Steam", Vector3.zero));
+        var steamEmission = steam.emission;
+        steamEmission.rate = new ParticleSystem.MinMaxCurve(40f);
+        Put<DecreaseEmissionOverTime>(steam.gameObject, "Duration", 4f); // the default curve falls from the full rate
         Run(1f);
         Close(25f, first.emission.rate.constantMax, 0.1f);
         Close(25f, second.emission.rate.constantMax, 0.1f);
+        Close(33.75f, steam.emission.rate.constantMax, 0.1f);
     }
 
     [Fact]
