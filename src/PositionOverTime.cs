@@ -43,6 +43,7 @@ public class PositionOverTime : MonoBehaviour
         transform.localPosition = StartPosition + PositionOffset * PositionCurve.Evaluate( Timer / Duration );
 
         // Update the alpha of the font
-        Text.color = new Color( Text.color.r, Text.color.g, Text.color.b, FadeCurve.Evaluate( Timer / FadeTime ) );
+        if ( Fade )
+            Text.color = new Color( Text.color.r, Text.color.g, Text.color.b, FadeCurve.Evaluate( Timer / FadeTime ) );
 	}
 }

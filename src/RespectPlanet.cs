@@ -136,10 +136,10 @@ public class RespectPlanet : MonoBehaviour
 
     private void OnDrawGizmosSelected()
     {
-        if (Planet != null)
+        if (Planet != null && MaintainOrientation)
         {
-            // This also runs in the editor while the object is selected, so the object is rotated
-            // in the scene without entering play mode.
+            // This also runs in the editor while the object is selected, so an object that keeps
+            // its orientation is rotated in the scene without entering play mode.
             OrientToPlanetSurface();
         }
     }

@@ -53,8 +53,9 @@ public class SphericalCoords
         float zz = cartCoords.z * cartCoords.z;
 
         this.r = Mathf.Sqrt(xx + yy + zz);
-        // az comes from Atan(y / x), so it always lies within -π/2..π/2.
-        this.az = Mathf.Atan(cartCoords.y / cartCoords.x);
-        this.po = Mathf.Acos(cartCoords.z / this.r);
+        // az comes from Atan2(y, x), so it lies within -π..π in the point's own quadrant.
+        this.az = Mathf.Atan2(cartCoords.y, cartCoords.x);
+        // po comes from Atan2 too, so the zero vector gives 0 rather than 0 / 0.
+        this.po = Mathf.Atan2(Mathf.Sqrt(xx + yy), cartCoords.z);
     }
 }
