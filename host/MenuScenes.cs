@@ -48,8 +48,7 @@ public static partial class Scenes
         credits.transform.localPosition = new Vector3(0, -80, 0);
         Add<FirstButtonSelected>(buttons, "ButtonToSelectFirst", play);
         eventSystem.GetComponent<EventSystem>().firstSelectedGameObject = play;
-        Add<MenuTransition>(canvas, "MenuBackgroundGroup", background, "ButtonGroup", buttons,
-            "In_StartScale", Vector3.one, "In_EndScale", Vector3.zero);
+        Add<MenuTransition>(canvas, "MenuBackgroundGroup", background, "ButtonGroup", buttons);
 
         GameObject creditsPanel = Ui("Credits", canvas.transform);
         Image overlay = Add<Image>(Ui("FadeOverlay", creditsPanel.transform), "color", new Color(0f, 0f, 0f, 1f));

@@ -72,22 +72,23 @@ public class JumpMenu : MonoBehaviour
     {
 		// Trigger jump
 		PlayerData.Players[HUDController.PlayerIndex].GetComponent<PlanetJumping>().StartJump(planetIndex_);
-        FadeOutAllPlanetButtons();
+        StartCoroutine(FadeOutAllPlanetButtons());
 
         HUDController.UpdateJumpText("Blast Off!");
 
         StartCoroutine(DelayBeforeClosingJumpMenu(CloseJumpMenuDelay));
     }
 
-    void FadeOutAllPlanetButtons()
+    IEnumerator FadeOutAllPlanetButtons()
     {
         AllPlanetButtons.GetComponent<CanvasRenderer>().SetAlpha(1f);
 
-		// Each pass lowers alpha by deltaTime/0.75. With a deltaTime of 0.016 that is about 0.021
-		// per pass, so about 47 passes reach zero.
+		// Each frame lowers alpha by deltaTime/0.75. With a deltaTime of 0.016 that is about 0.021
+		// per frame, so about 47 frames (0.75 s) reach zero.
 		while(AllPlanetButtons.alpha > 0f)
 		{
 			AllPlanetButtons.alpha -= Time.deltaTime/0.75f;
+			yield return null;
 		}
     }
 
@@ -117,6 +118,8 @@ public class JumpMenu : MonoBehaviour
             // reset the planet buttons back to their original position
             planetButton.OnDeactivate();
             planetButton.transform.localScale = planetButton.Button_OriginalScale;
+            // and to the inactive alpha, since the fade stops when the menu is hidden
+            planetButton.GetComponent<CanvasGroup>().alpha = 0.5f;
 
             // reset the button cursor scale back to original
             planetButton.gameObject.transform.Find("SelectedCursor").gameObject.transform.localScale = planetButton.SelectedCursorOriginalScale;

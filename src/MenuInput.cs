@@ -42,7 +42,7 @@ public class MenuInput : MonoBehaviour
 
     void Update()
     {
-        // The jump menu's fades run on Time.deltaTime, so they would never end while paused.
+        // The game's menus stay as they are while it is paused.
         if (Time.timeScale == 0)
         {
             return;

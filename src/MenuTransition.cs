@@ -57,7 +57,7 @@ public class MenuTransition : MonoBehaviour
 			// Scale is reset to In_StartScale (zero by default) before each scale animation, so
 			// repeated calls begin from the same size.
 			MenuBackgroundGroup.transform.localScale = In_StartScale;
-			UIAnimations.ScaleFrom(MenuBackgroundGroup, In_EndScale, In_Time, 0.5f, In_EaseType.ToString(), In_LoopType.ToString());
+			UIAnimations.ScaleTo(MenuBackgroundGroup, In_EndScale, In_Time, 0.5f, In_EaseType.ToString(), In_LoopType.ToString());
 		}
 
 	}

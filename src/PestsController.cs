@@ -98,6 +98,7 @@ public class PestsController : HUDBase
     ///</summary>
     public void SetMaximumPestsOnPlanet()
     {
+        maximumPests = (int)PlanetData.TotalEnemies(PlayerData.GetPlanet(GetComponentInParent<HUDController>().PlayerIndex));
         // A count of zero falls back to a maximum of 10 so the slider keeps a nonzero range.
         if(maximumPests == 0) { pestSlider_slider.maxValue = 10f; }
         else { pestSlider_slider.maxValue = maximumPests; }

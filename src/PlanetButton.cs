@@ -109,7 +109,8 @@ public class PlanetButton : MonoBehaviour {
         
         // Zoom and brighten the button
         s_PBAnimations.ButtonActive_Animation(this.gameObject);
-        s_PBAnimations.ButtonActive_FadeAnimation(this.gameObject);
+        StopAllCoroutines();
+        StartCoroutine(s_PBAnimations.ButtonActive_FadeAnimation(this.gameObject));
         s_PBAnimations.CursorActive_Animation(this.SelectedCursor.gameObject);
     }
 
@@ -120,7 +121,8 @@ public class PlanetButton : MonoBehaviour {
         // Shrink and darken the button
         if(this.gameObject != null){
             s_PBAnimations.ButtonInactive_Animation(this.gameObject, Button_OriginalScale);
-            s_PBAnimations.ButtonInactive_FadeAnimation(this.gameObject);
+            StopAllCoroutines();
+            StartCoroutine(s_PBAnimations.ButtonInactive_FadeAnimation(this.gameObject));
             s_PBAnimations.CursorInactive_Animation(this.SelectedCursor.gameObject, SelectedCursorOriginalScale);
         }
     }

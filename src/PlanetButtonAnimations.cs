@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class PlanetButtonAnimations : MonoBehaviour {
@@ -75,23 +76,25 @@ public class PlanetButtonAnimations : MonoBehaviour {
 		 );
 	}
 
-	public void ButtonActive_FadeAnimation(GameObject buttonGroup_)
+	public IEnumerator ButtonActive_FadeAnimation(GameObject buttonGroup_)
 	{
 		buttonGroup_.GetComponent<CanvasRenderer>().SetAlpha(ButtonInactive_Alpha);
 
 		while (buttonGroup_.GetComponent<CanvasGroup>().alpha < ButtonActive_Alpha)
 		{
 			buttonGroup_.GetComponent<CanvasGroup>().alpha += Time.deltaTime;
+			yield return null;
 		}
 	}
 	
-	public void ButtonInactive_FadeAnimation(GameObject buttonGroup_)
+	public IEnumerator ButtonInactive_FadeAnimation(GameObject buttonGroup_)
 	{
 		buttonGroup_.GetComponent<CanvasRenderer>().SetAlpha(ButtonActive_Alpha);
 		
 		while (buttonGroup_.GetComponent<CanvasGroup>().alpha > ButtonInactive_Alpha)
 		{
 			buttonGroup_.GetComponent<CanvasGroup>().alpha -= Time.deltaTime;
+			yield return null;
 		}
 	}
 

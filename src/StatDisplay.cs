@@ -51,6 +51,7 @@ public class StatDisplay : MonoBehaviour
 
             if (!bar.gameObject.activeSelf)
             {
+                index++;
                 continue;
             }
 

@@ -228,6 +228,7 @@ namespace UnityEngine
             Engine.Advance(co);
             return co;
         }
+        public void StopAllCoroutines() { foreach (Coroutine co in Engine.coroutines) if (co.owner == this) co.done = true; }
         public static void print(object message) { Debug.Log(message); }
     }
 

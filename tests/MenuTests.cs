@@ -157,9 +157,14 @@ public class MenuTests : IDisposable
         PlanetData.planetObjects = new List<GameObject> { null, null };
         PlanetData.planetsCleared = new List<bool> { true, false };
         Players(20, 20);
+        // Player 3 is absent; player 4 keeps its own bar and, tying, wins.
+        PlayerData.SetInfo(3, PlayerData.ColorValues.PrimaryColor, Color.green);
+        PlayerData.SetInfo(3, PlayerData.Values.Loot, 20);
         play.Feed("0.1");
+        Assert.Null(Find("Canvas/StatBar3"));
+        Assert.NotNull(Find("Canvas/StatBar4"));
         Assert.Equal("Everyone died...", play.Texts["Canvas/MessageText"]);
-        Assert.Equal("Player 2 at least tried though!", play.Texts["Canvas/WinningPlayerText"]);
+        Assert.Equal("Player 4 at least tried though!", play.Texts["Canvas/WinningPlayerText"]);
         Assert.Null(Find("Confetti"));
         Assert.True(Find("EndGamePlayer").GetComponent<Animator>().GetBool("Dead"));
         Assert.Contains("Play_LossMusic", AkSoundEngine.PostedEvents);

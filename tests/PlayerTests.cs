@@ -76,6 +76,7 @@ public class PlayerTests : IDisposable
             Assert.Equal("Canvas", hud.parent.name);
             Assert.Equal(anchors[i], hud.anchorMin);
             Assert.Equal(i, hud.GetComponent<HUDController>().PlayerIndex);
+            Assert.Equal((int)PlanetData.TotalEnemies(0), hud.Find("PestGroup/PestsSlider").GetComponent<Slider>().maxValue);
         }
     }
 
@@ -167,7 +168,15 @@ public class PlayerTests : IDisposable
         GameObject menu = Hud(0).Find("JumpMenu").gameObject;
         play.Feed("0.1 pad1:B", "0.6");
         Assert.True(menu.activeSelf);
-        play.Feed("0.1 pad1:DPadRight", "0.1", "0.1 pad1:A", "2.5");
+        // The planet buttons fade over frames: the left one dims, then lights again when chosen back, and all fade on the jump.
+        CanvasGroup home = menu.transform.Find("PlanetButtons/PlanetButton0").GetComponent<CanvasGroup>();
+        play.Feed("0.1 pad1:DPadRight");
+        Assert.InRange(home.alpha, 0.6f, 0.95f);
+        play.Feed("0.5", "0.1 pad1:DPadLeft");
+        Assert.InRange(home.alpha, 0.55f, 0.9f);
+        play.Feed("0.1 pad1:DPadRight", "0.1", "0.1 pad1:A");
+        Assert.InRange(menu.transform.Find("PlanetButtons").GetComponent<CanvasGroup>().alpha, 0.05f, 0.45f);
+        play.Feed("2.5");
         Assert.False(menu.activeSelf);
         Assert.Same(PlanetData.planetObjects[1], P(0).GetComponent<RespectPlanet>().Planet);
         Assert.InRange(P(0).GetComponent<RespectPlanet>().Height, -0.3f, 1.5f);
