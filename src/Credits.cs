@@ -25,7 +25,7 @@ public class Credits : MonoBehaviour {
         rt = creditsGroup.GetComponent<RectTransform>();
         // Taken once from screen size at load; later resolution changes are not picked up.
         topPos = new Vector3( 0 , Screen.height + extraOffset , 0); 
-        botPos = new Vector3(0,-Screen.width + extraOffset,0);
+        botPos = new Vector3(0,-Screen.height - extraOffset,0);
 
     }
 

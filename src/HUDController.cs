@@ -212,9 +212,7 @@ public class HUDController : MonoBehaviour
             
         //==========INITIALIZE HUD DATA==========
             UpdatePlanetPlayerIsOn(0);
-            // Passing -1 as the old value makes the difference positive, so startup takes the "+"
-            // path; with 0 and 0 the difference is 0 and the red branch would run.
-            UpdateLoot(0.0f, -1.0f);
+            SetLoot(0.0f);
 
         }
         
@@ -401,9 +399,7 @@ public class HUDController : MonoBehaviour
             
                 //Animate HUD Gameobject (Shield Bar/Text)
                 iTween.StopByName(HealthShieldGroup, "Animate_HUDElementShake");
-                // The tween name is looked up on this HUD object, not on HealthShieldGroup, where
-                // the scale tween actually runs.
-                iTween.StopByName(gameObject, "Animate_HUDElementScale");
+                iTween.StopByName(HealthShieldGroup, "Animate_HUDElementScale");
                 iTween.StopByName(HealthShieldGroup, "Animate_ShieldScaleIn");
             
                 // Stopping the earlier tweens first keeps a fresh shake or scale from stacking on
@@ -475,7 +471,7 @@ public class HUDController : MonoBehaviour
             
                 //Animate HUD Gameobject (Shield Bar/Text)
                 iTween.StopByName(HealthShieldGroup, "Animate_HUDElementShake");
-                iTween.StopByName(gameObject, "Animate_HUDElementScale");
+                iTween.StopByName(HealthShieldGroup, "Animate_HUDElementScale");
                 Animate_HUDElementShake(HealthShieldGroup);
                 Animate_HUDElementFlash(HealthShieldGroup_Border);
                 Animate_HUDElementScale(HealthShieldGroup, HealthShieldGroup_OriginalScale);
@@ -536,6 +532,7 @@ public class HUDController : MonoBehaviour
         private void ResetLootGroup()
         {
             LootGroup.transform.position = LootGroup_OriginalPosition;                               
+            Loot_Background.transform.position = Loot_Background_OriginalPosition;
         }
         
         private void AnimateLootShake()

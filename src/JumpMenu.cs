@@ -106,7 +106,7 @@ public class JumpMenu : MonoBehaviour
     public void ResetJumpMenu()
     {
         // set the canvas renderer alpha and the group alpha back to normal
-        AllPlanetButtons.GetComponent<CanvasRenderer>().SetAlpha(0f);
+        AllPlanetButtons.GetComponent<CanvasRenderer>().SetAlpha(1f);
         AllPlanetButtons.GetComponent<CanvasGroup>().alpha = 0.5f;
 
         // grab all the planet buttons

@@ -253,7 +253,7 @@ public class JumpMenuSystem : MonoBehaviour
 
                 AkSoundEngine.PostEvent("Play_PlanetOverlay_Loop", PlayerData.Players[PlayerIndex].gameObject);
             }
-            else
+            else if (JumpMenu.activeSelf)
             {
                 // ActiveObject is set before DisableJumpMenu, so PlayGame has a button to
                 // deactivate when the scale-out completes.

@@ -76,8 +76,8 @@ public class MenuTransition : MonoBehaviour
 	{
 		if (MenuBackgroundGroup != null)
 		{
-			// Out_EndPos is passed as the position to move from.
-			UIAnimations.MoveFrom(MenuBackgroundGroup, Out_EndPos, Out_Time, Out_EaseType.ToString(), Out_LoopType.ToString(), true);
+			iTween.MoveTo(MenuBackgroundGroup, iTween.Hash("position", Out_EndPos, "time", Out_Time, "easetype", Out_EaseType.ToString(),
+			                                               "looptype", Out_LoopType.ToString(), "islocal", true));
 		}
 	}
 

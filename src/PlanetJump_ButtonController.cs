@@ -85,9 +85,9 @@ public class PlanetJump_ButtonController : MonoBehaviour, ISelectHandler, IPoint
 		this.P4 = this.gameObject.transform.Find("Player4_Icon").gameObject;
 		this.PlayerIcons = new GameObject[] { P1, P2, P3, P4 };
 
-        if(TextToNamePlanet == null){
+        if(string.IsNullOrEmpty(TextToNamePlanet)){
             Debug.LogError(this.gameObject + " has not been given a name, please type a name in: TextToNamePlanet");
-            this.PlanetName.GetComponent<Text>().text = "NAME THIS PLANET!";
+            TextToNamePlanet = "NAME THIS PLANET!";
         }
 	}
 

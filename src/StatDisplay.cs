@@ -57,7 +57,7 @@ public class StatDisplay : MonoBehaviour
 
             RectTransform theTransform = bar.transform as RectTransform;
 
-            MoneyRatios[index] = 1 - (PlayerData.Loot[index] / MaxMoney);
+            MoneyRatios[index] = MaxMoney > 0 ? 1 - (PlayerData.Loot[index] / MaxMoney) : 1;
 
             // On a tie, the last matching bar wins.
             if (PlayerData.Loot[index] == MaxMoney)
@@ -139,7 +139,7 @@ public class StatDisplay : MonoBehaviour
             // Height runs from -300 (empty) to 0 for the top player. For example, half the top
             // loot ends at -150 once the curve reaches 1. The label counts up along the same
             // curve.
-            MoneyRatios[index] = 1 - (PlayerData.Loot[index] / MaxMoney) * scaleAmount;
+            MoneyRatios[index] = MaxMoney > 0 ? 1 - (PlayerData.Loot[index] / MaxMoney) * scaleAmount : 1;
             theTransform.GetChild(0).GetComponent<Text>().text = Mathf.FloorToInt(PlayerData.Loot[index] * scaleAmount) + "¢";
             height = -300 * MoneyRatios[index];
 

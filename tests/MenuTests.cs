@@ -79,14 +79,14 @@ public class MenuTests : IDisposable
         Assert.Equal(new[] { "select" }, AudioSource.Played);
         Transform credits = Find("Canvas/Credits/CreditsGroup").transform;
         Image overlay = Find("Canvas/Credits/FadeOverlay").GetComponent<Image>();
-        Assert.Equal(-Screen.width + 300f, credits.localPosition.y, 1);
+        Assert.Equal(-Screen.height - 300f, credits.localPosition.y, 1);
         play.Feed("0.1 pad1:DPadDown", "1");
         Assert.Equal("Button_Credits", events.currentSelectedGameObject.name);
-        Assert.InRange(credits.localPosition.y, -Screen.width + 301f, Screen.height + 299f);
+        Assert.InRange(credits.localPosition.y, -Screen.height - 299f, Screen.height + 299f);
         Assert.Equal(0.75f, overlay.canvasRenderer.GetAlpha(), 3);
         play.Feed("0.1 pad1:LeftY=-1", "0.2");
         Assert.Equal("Button_Back", events.currentSelectedGameObject.name);
-        Assert.Equal(-Screen.width + 300f, credits.localPosition.y, 1);
+        Assert.Equal(-Screen.height - 300f, credits.localPosition.y, 1);
         Assert.Equal(0f, overlay.canvasRenderer.GetAlpha());
         events.currentSelectedGameObject.GetComponent<MenuSound>().OnPointerEnter(new PointerEventData(events));
         Assert.Equal(new[] { "select", "select", "select", "highlight" }, AudioSource.Played);
