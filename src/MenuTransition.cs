@@ -57,7 +57,7 @@ public class MenuTransition : MonoBehaviour
 			// Scale is reset to In_StartScale (zero by default) before each scale animation, so
 			// repeated calls begin from the same size.
 			MenuBackgroundGroup.transform.localScale = In_StartScale;
-			UIAnimations.ScaleFrom(MenuBackgroundGroup, In_EndScale, In_Time, 0.5f, In_EaseType.ToString(), In_LoopType.ToString());
+			UIAnimations.ScaleTo(MenuBackgroundGroup, In_EndScale, In_Time, 0.5f, In_EaseType.ToString(), In_LoopType.ToString());
 		}
 
 	}
@@ -76,8 +76,8 @@ public class MenuTransition : MonoBehaviour
 	{
 		if (MenuBackgroundGroup != null)
 		{
-			// Out_EndPos is passed as the position to move from.
-			UIAnimations.MoveFrom(MenuBackgroundGroup, Out_EndPos, Out_Time, Out_EaseType.ToString(), Out_LoopType.ToString(), true);
+			iTween.MoveTo(MenuBackgroundGroup, iTween.Hash("position", Out_EndPos, "time", Out_Time, "easetype", Out_EaseType.ToString(),
+			                                               "looptype", Out_LoopType.ToString(), "islocal", true));
 		}
 	}
 

@@ -79,14 +79,14 @@ public class MenuTests : IDisposable
         Assert.Equal(new[] { "select" }, AudioSource.Played);
         Transform credits = Find("Canvas/Credits/CreditsGroup").transform;
         Image overlay = Find("Canvas/Credits/FadeOverlay").GetComponent<Image>();
-        Assert.Equal(-Screen.width + 300f, credits.localPosition.y, 1);
+        Assert.Equal(-Screen.height - 300f, credits.localPosition.y, 1);
         play.Feed("0.1 pad1:DPadDown", "1");
         Assert.Equal("Button_Credits", events.currentSelectedGameObject.name);
-        Assert.InRange(credits.localPosition.y, -Screen.width + 301f, Screen.height + 299f);
+        Assert.InRange(credits.localPosition.y, -Screen.height - 299f, Screen.height + 299f);
         Assert.Equal(0.75f, overlay.canvasRenderer.GetAlpha(), 3);
         play.Feed("0.1 pad1:LeftY=-1", "0.2");
         Assert.Equal("Button_Back", events.currentSelectedGameObject.name);
-        Assert.Equal(-Screen.width + 300f, credits.localPosition.y, 1);
+        Assert.Equal(-Screen.height - 300f, credits.localPosition.y, 1);
         Assert.Equal(0f, overlay.canvasRenderer.GetAlpha());
         events.currentSelectedGameObject.GetComponent<MenuSound>().OnPointerEnter(new PointerEventData(events));
         Assert.Equal(new[] { "select", "select", "select", "highlight" }, AudioSource.Played);
@@ -157,9 +157,14 @@ public class MenuTests : IDisposable
         PlanetData.planetObjects = new List<GameObject> { null, null };
         PlanetData.planetsCleared = new List<bool> { true, false };
         Players(20, 20);
+        // Player 3 is absent; player 4 keeps its own bar and, tying, wins.
+        PlayerData.SetInfo(3, PlayerData.ColorValues.PrimaryColor, Color.green);
+        PlayerData.SetInfo(3, PlayerData.Values.Loot, 20);
         play.Feed("0.1");
+        Assert.Null(Find("Canvas/StatBar3"));
+        Assert.NotNull(Find("Canvas/StatBar4"));
         Assert.Equal("Everyone died...", play.Texts["Canvas/MessageText"]);
-        Assert.Equal("Player 2 at least tried though!", play.Texts["Canvas/WinningPlayerText"]);
+        Assert.Equal("Player 4 at least tried though!", play.Texts["Canvas/WinningPlayerText"]);
         Assert.Null(Find("Confetti"));
         Assert.True(Find("EndGamePlayer").GetComponent<Animator>().GetBool("Dead"));
         Assert.Contains("Play_LossMusic", AkSoundEngine.PostedEvents);
