@@ -145,7 +145,7 @@ public class SolarSystemManager : MonoBehaviour
                 temp.PlanetID = SolarSystem.Count;
                 temp.active = false;
                 temp.discovered = false;
-                centerPlanet.discoverable = false;
+                temp.discoverable = false;
 
                 float tempPlanetSize = UnityEngine.Random.Range(minPlanetSize, maxPlanetSize);
 
