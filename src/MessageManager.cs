@@ -110,8 +110,7 @@ public class MessageManager : MonoBehaviour
 		for (int i = MessageCapPerFrame; MessageQueue.Count > 0 && i > 0 && AllMessageFunctions != null; i--)
 		{
             MsgPair pair = MessageQueue.Dequeue();
-			// Channel 10 and any other number have no case, so such messages are dequeued and
-			// dropped.
+			// Any other number has no case, so such messages are dequeued and dropped.
 			switch(pair.channel)
 			{
 				case 0:
@@ -152,6 +151,10 @@ public class MessageManager : MonoBehaviour
 				case 9:
 					if(Channel9_Pause != null)
 						Channel9_Pause(pair.msg, pair.sender, pair.data);
+					break;
+				case 10:
+					if(Channel10_Events != null)
+						Channel10_Events(pair.msg, pair.sender, pair.data);
 					break;
 			}
 		}
@@ -204,6 +207,9 @@ public class MessageManager : MonoBehaviour
 			case 9:
 				Channel9_Pause += function;
 			break;
+			case 10:
+				Channel10_Events += function;
+				break;
 		}
 	}
 
@@ -241,6 +247,9 @@ public class MessageManager : MonoBehaviour
 				break;
 			case 9:
 				Channel9_Pause -= function;
+				break;
+			case 10:
+				Channel10_Events -= function;
 				break;
 		}
 	}

@@ -85,8 +85,8 @@ public class PlayerInput : InputBase
         // they last held.
         if (!PlayerIndexSet) { return; }
 
-        // Rumble is zeroed while the game is paused, but UpdateVibration further down still runs
-        // and can set it again in the same frame.
+        // Rumble is zeroed while the game is paused, and UpdateVibration further down waits for
+        // the game to resume, which starts what is left of the rumble again.
         if (Time.timeScale == 0)
         {
             GamePad.SetVibration(PlayerIndex, 0f, 0f);
@@ -250,7 +250,7 @@ public class PlayerInput : InputBase
             this.ResetAll();
         }
 
-        if (State.IsConnected && PlayerIndexSet)
+        if (State.IsConnected && PlayerIndexSet && Time.timeScale != 0)
         {
             UpdateVibration();
         }

@@ -34,6 +34,7 @@ public class ProjectileV2 : MonoBehaviour
     private GameObject Planet;
     private GameObject Owner;
     private float LaunchVelocity;
+    private bool Resolved;
 
     /// <summary>
     /// Must run right after spawning; Update reads Rigidbody and Planet and throws until they are
@@ -91,9 +92,9 @@ public class ProjectileV2 : MonoBehaviour
     {
         //Calculate Gravity
         Vector3 vGravity = Planet.transform.position - transform.position;
-        // Applied every frame as a force, so the curve depends on frame rate and the Rigidbody's
-        // mass.
-        Rigidbody.AddForce(vGravity.normalized * GravityFactor);
+        // Applied every frame as an impulse of force times the frame's time, so the curve keeps to
+        // the same pull at any frame rate; it still depends on the Rigidbody's mass.
+        Rigidbody.AddForce(vGravity.normalized * GravityFactor * Time.deltaTime, ForceMode.Impulse);
         //Keep velocity of shots the same
         if(MaintainVelocity)
         {
@@ -102,7 +103,7 @@ public class ProjectileV2 : MonoBehaviour
             Rigidbody.velocity = transform.forward * LaunchVelocity;
         }
         //Distortion on shots to mimic a velocity feel
-        transform.localScale = Vector3.Lerp(BaseScale,
+        transform.localScale = Vector3.Lerp(transform.localScale,
             new Vector3(BaseScale.x, BaseScale.y, BaseScale.z * MaxStretchRatio), Time.deltaTime * StretchSpeed);
 
         ExpireAfter -= Time.deltaTime;
@@ -116,6 +117,14 @@ public class ProjectileV2 : MonoBehaviour
     //Do final calculations when bullet ends
     void ResolveProjectile(GameObject hitObject = null)
     {
+        // Destroy waits for the end of the frame, so a second contact or the fuse must not
+        // resolve this projectile again.
+        if (Resolved)
+        {
+            return;
+        }
+        Resolved = true;
+
         //Detect any surrounding objects within blast radius
         if (BlastRadius > 0)
         {
@@ -234,9 +243,10 @@ public class ProjectileV2 : MonoBehaviour
             if (targetRigidBody)
             {
                 Vector3 planetVec = Planet.transform.position - transform.position;
-                // Knockback follows the projectile's travel flattened onto the surface;
-                // normalized, so its strength is Knockback alone, not scaled by speed.
-                Vector3 VecToCenter = Vector3.ProjectOnPlane(Rigidbody.velocity, -planetVec);
+                // Knockback follows the projectile's facing flattened onto the surface, as the
+                // velocity has already bounced off the target in a collision; normalized, so its
+                // strength is Knockback alone, not scaled by speed.
+                Vector3 VecToCenter = Vector3.ProjectOnPlane(transform.forward, -planetVec);
                 targetRigidBody.velocity += VecToCenter.normalized * Knockback;
             }
 

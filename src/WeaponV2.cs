@@ -177,11 +177,8 @@ public class WeaponV2 : MonoBehaviour
         // Example: v=50, R+h=100, ArchRate 0 gives gravity 25. At dist 40, sin = 25·40/2500 = 0.4,
         // and 0.375·asin(0.4) ≈ 0.154 rad, about 8.8° of lift.
         float angleSin = (gravity * dist) / projSpeedSqr;
-        // Wraps the value into [-1, 1] so Mathf.Asin stays defined.
-        while (angleSin > 1)
-            angleSin--;
-        while (angleSin < -1)
-            angleSin++;
+        // Clamps the value to [-1, 1] so Mathf.Asin stays defined.
+        angleSin = Mathf.Clamp(angleSin, -1f, 1f);
         float rot = 0.375f * Mathf.Asin(angleSin);
         shootVector = Vector3.RotateTowards(shootVector,
             transform.root.up, rot, 0);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -21,7 +22,7 @@ public class PlayerTests : IDisposable
     }
 
     /// <summary>The game after its intro delay, with the players in, no rocks or trees in their way, and the home planet cleared
-    /// by pad 1's cheat; it waits out the dying creatures' last bites until every shield is full again.</summary>
+    /// by pad 1's cheat; it waits until every shield bitten before the cheat is full again.</summary>
     static Play Game(int players = 1)
     {
         var play = new Play("CameraTestScene", players).Feed("2.1");
@@ -109,8 +110,42 @@ public class PlayerTests : IDisposable
         Assert.True(shot.GravityFactor > 0);
         Assert.True(Info(0, PlayerData.Values.Heat) > 0);
         Assert.Equal(0f, Info(0, PlayerData.Values.Charge));
+        // The planet pulls the shot by GravityFactor of speed a second, whatever the frame rate.
+        Vector3 launch = shot.GetComponent<Rigidbody>().velocity;
+        play.Feed("0.1");
+        Assert.Equal(shot.GravityFactor * 0.1f, (shot.GetComponent<Rigidbody>().velocity - launch).magnitude, shot.GravityFactor * 0.005f);
+
+        // A steep arch or a still shot lifts the gun by its most, 0.375 of a right angle, and never hangs the game.
+        FieldInfo aim = typeof(WeaponV2).GetField("LastWorldPoint", BindingFlags.NonPublic | BindingFlags.Instance);
+        Transform player = P(0).transform;
+        Func<float> lift = () => Vector3.Angle((Vector3)aim.GetValue(gun) - player.position, player.up) - Vector3.Angle(gun.transform.parent.forward, player.up);
+        gun.CurrentWeapon.ArchRate = 1000;
+        play.Feed("0.02");
+        Assert.Equal(33.75f, lift(), 0.5f);
+        gun.CurrentWeapon.ProjectileSpeed = 0;
+        var aiming = new Thread(() => play.Feed("0.02")) { IsBackground = true };
+        aiming.Start();
+        Assert.True(aiming.Join(TimeSpan.FromSeconds(30)));
+        Assert.Equal(33.75f, lift(), 0.5f);
+        gun.CurrentWeapon.ArchRate = 0;
+        gun.CurrentWeapon.ProjectileSpeed = 40;
+
         play.Feed("0.1 pad1:Y", "0.1", "0.1 pad1:Y");
         Assert.Same(UpgradeManager.self.BaseWeapons[2], gun.CurrentWeapon);
+    }
+
+    [Fact]
+    public void AShotThatTouchesTwoPlayersInOneStepHitsOnlyOneAndCostsItsOwnerOnce()
+    {
+        var play = Game(3).Feed("0.02 F");
+        PlayerData.SetInfo(0, PlayerData.Values.Loot, 100);
+        ProjectileV2 shot = Object.FindObjectOfType<ProjectileV2>();
+        Vector3 path = shot.GetComponent<Rigidbody>().velocity.normalized;
+        P(1).transform.position = P(2).transform.position = shot.transform.position + path * 1.5f - P(0).transform.up;
+        play.Feed("0.1");
+        Assert.False(shot);
+        Assert.Equal(90f, PlayerData.Loot[0]);
+        Assert.Equal(new[] { 90f, 100f }, new[] { Info(1, PlayerData.Values.Shield), Info(2, PlayerData.Values.Shield) }.OrderBy(s => s));
     }
 
     [Fact]
@@ -262,6 +297,14 @@ public class PlayerTests : IDisposable
         play.Feed("0.1 DownArrow", "0.1 Return", "0.1 Escape", "0.5", "0.1 Return");
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(EventSystem.current.currentSelectedGameObject);
+
+        // The message bus's events channel, 10, reaches what registered on it.
+        MessageManager bus = GameObject.FindWithTag("Manager").GetComponent<MessageManager>();
+        MESSAGE told = MESSAGE.Arrived;
+        bus.Register((msg, sender, data) => told = msg, 10);
+        bus.SendMessage(MESSAGE.Meteors, bus.gameObject, 1, 10);
+        play.Feed("0.02");
+        Assert.Equal(MESSAGE.Meteors, told);
     }
 
     [Fact]
