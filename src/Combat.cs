@@ -50,6 +50,6 @@ public class Combat : MonoBehaviour
 
     private void OnDrawGizmos()
     {
-        Gizmos.DrawWireSphere(AttackPoint, AttackSize);
+        Gizmos.DrawWireSphere(AttackPoint, AttackSize / 2);
     }
 }

@@ -31,6 +31,7 @@ public class EnemyInput : InputBase
 		Movement = Vector3.zero;
 		ContinueIntoWander = true;
 		Jump = false;
+		Shoot = false;
 		if (Health.IsDead)
 			return;
 

@@ -196,6 +196,11 @@ public class FinalSM : InputBase
 
     private void UpdateAttack()
     {
+        if (Health.IsDead)
+        {
+            return;
+        }
+
         // Attacks once per entry, then returns to RunTowards on the same frame.
         SMUtils.Attack(gameObject, attackOffset, attackSize, scaleDamageWithSize, damage);
 

@@ -195,6 +195,11 @@ public class GenericSM : InputBase
 
     private void UpdateAttack()
     {
+        if (Health.IsDead)
+        {
+            return;
+        }
+
         attackTimer -= Time.deltaTime;
         if(attackTimer < 0.0f)
         {

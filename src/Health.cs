@@ -89,6 +89,7 @@ public class Health : MonoBehaviour
     [Tooltip("The value we increase by each second once the delay is over")]
     private float ShieldRechargeRate;
     private float TimeSinceDamaged;
+    private bool ShieldSweepPlaying;
 
     private GameObject TextPrefab;
 
@@ -142,13 +143,19 @@ public class Health : MonoBehaviour
         // whole hit.
         if (CurrentShield < MaximumShield && TimeSinceDamaged > ShieldRechargeDelay && !IsDead)
         {
-            AkSoundEngine.PostEvent("Play_FreqSweepSqr", GetComponentInChildren<AkGameObj>().gameObject);
+            // The sweep starts once per refill; Finish or Stop ends it.
+            if (!ShieldSweepPlaying)
+            {
+                AkSoundEngine.PostEvent("Play_FreqSweepSqr", GetComponentInChildren<AkGameObj>().gameObject);
+                ShieldSweepPlaying = true;
+            }
             CurrentShield = Mathf.Clamp(CurrentShield + ShieldRechargeRate * Time.deltaTime, 0.0f, MaximumShield);
             // Exact equality holds because Clamp returns MaximumShield itself once the sum passes
             // it.
             if (CurrentShield == MaximumShield)
             {
                 AkSoundEngine.PostEvent("Finish_FreqSweepSqr", GetComponentInChildren<AkGameObj>().gameObject);
+                ShieldSweepPlaying = false;
             }
         }
 
@@ -347,6 +354,7 @@ public class Health : MonoBehaviour
                 AkSoundEngine.PostEvent("Play_Player_Damage", GetComponentInChildren<AkGameObj>().gameObject);
             // Stops the recharge sweep. Update starts it again after the delay.
             AkSoundEngine.PostEvent("Stop_FreqSweepSqr", GetComponentInChildren<AkGameObj>().gameObject);
+            ShieldSweepPlaying = false;
         }
     }
 

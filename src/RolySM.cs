@@ -99,7 +99,7 @@ public class RolySM : InputBase
             }
             if (SMUtils.CheckForTargets(gameObject, ref vecToTarget, SensingDistance, Targets))
             {
-                ChangeCurrentState(SpiderStates.RunTowards);
+                ChangeCurrentState(RolyStates.Attack);
             }
         }
     }

@@ -212,6 +212,10 @@ public class SpiderSM : InputBase
     }
     private void UpdateSideLunge()
     {
+        if (Health.IsDead)
+        {
+            return;
+        }
 
         waitTilLunge -= Time.deltaTime;
         if (waitTilLunge < 0.0f)

@@ -40,8 +40,8 @@ public class TargetingCone : MonoBehaviour
         }
         set
         {
-            transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, value);
             float baseAngle = (180f - Angle) / 2f;
+            transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, value);
             float tangent = Mathf.Tan(baseAngle * Mathf.Deg2Rad);
             float width = 2f * value / tangent;
             transform.localScale = new Vector3(width, width, value);

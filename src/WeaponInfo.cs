@@ -502,8 +502,8 @@ public class WeaponInfo : MonoBehaviour {
      Damage *= damageMultiplier;
      if(damageMultiplier < 1)
      {
-       damageMultiplier = 1/damageMultiplier; //lower bounded by zero.
-       Value -= (damageMultiplier-1)*DamageValue;
+       // Inverted for the price only, so the AOE step below scales by the drawn multiplier.
+       Value -= (1/damageMultiplier-1)*DamageValue; //lower bounded by zero.
      } else
        Value += (damageMultiplier-1)*DamageValue;
      
@@ -583,8 +583,8 @@ public class WeaponInfo : MonoBehaviour {
          Value += (fuseTimeModifier-1)*ChargeRequirementValue;
        }
      }
-     // The area-effect weapons scale BlastDamage by the value now held in damageMultiplier and
-     // draw their own multiplier for BlastRadius.
+     // The area-effect weapons scale BlastDamage by the same draw as Damage and draw their own
+     // multiplier for BlastRadius.
      if(Name==WEAPON_ARCHETYPE.GrenadeLauncher || Name==WEAPON_ARCHETYPE.RocketLauncher
      || Name == WEAPON_ARCHETYPE.RailCannon) //AOEs
      {

@@ -160,6 +160,28 @@ public class WorldTests : IDisposable
         Assert.Equal("Wander", State(creature));
     }
 
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void ACreatureKilledAsItWindsUpItsAttackBitesNoMore(int species)
+    {
+        var play = Game();
+        bool hurt = false;
+        PlayerData.SubscribeToChanges(0, PlayerData.Values.Shield, (now, old) => hurt |= now < old);
+        GameObject creature = OnlyBeforePlayer(play, species, 5);
+        Func<bool> windingUp = () => species == 1 ? creature.GetComponent<EnemyInput>().Shoot : State(creature) == "Attack" || State(creature) == "StandInPlace";
+        for (int i = 0; i < 200 && !windingUp(); i++)
+        {
+            play.Feed("0.02");
+        }
+        Assert.True(windingUp());
+        creature.GetComponent<Health>().SetHealthToValue(0);
+        hurt = false;
+        for (int i = 0; i < 20; i++) { play.Feed("0.1"); Console.Error.WriteLine("DBG " + State(creature) + " " + hurt + " " + Vector3.Distance(creature.transform.position, PlayerData.Players[0].transform.position) + " " + Vector3.Angle(creature.transform.forward, PlayerData.Players[0].transform.position - creature.transform.position)); }
+        Assert.False(hurt);
+    }
+
     [Fact]
     public void KillingEveryCreatureClearsThePlanetAndTheLastPlanetWinsTheGame()
     {
@@ -533,6 +555,9 @@ public class WorldTests : IDisposable
         rail.DamageMultiplier = new Vector2(1.25f, 1.25f);
         rail.BlastRadiusMultiplier = new Vector2(0.5f, 0.5f);
         rail.ChargeRequirementValue = rail.BlastRadiusValue = 1;
+        WeaponInfo rocket = Object.Instantiate(rail);
+        rocket.Name = WEAPON_ARCHETYPE.RocketLauncher;
+        rocket.DamageMultiplier = shotgun.DamageMultiplier;
 
         shotgun.RandomizeStats();
         Assert.Equal(8, shotgun.Damage, 3);
@@ -551,6 +576,11 @@ public class WorldTests : IDisposable
         Assert.Equal(2, rail.BlastRadius, 3);
         // 10 + 0.25*2 (damage) + 0.25*1 (fire rate) + 1*1 (charge) - 1*1 (radius)
         Assert.Equal(10.75f, rail.Value, 3);
+
+        // A blast shrinks with its damage.
+        rocket.RandomizeStats();
+        Assert.Equal(8, rocket.Damage, 3);
+        Assert.Equal(8, rocket.BlastDamage, 3);
     }
 
     [Fact]
@@ -560,7 +590,7 @@ public class WorldTests : IDisposable
         Scenes.Register();
         GameObject dummy = new GameObject("Dummy", typeof(AkGameObj));
         Scenes.Add<RespectPlanet>(dummy, "Planet", new GameObject("Planet"));
-        Health health = Scenes.Add<Health>(dummy, "MaximumHealth", 100f, "MaximumShield", 30f, "ShieldRechargeDelay", 100f,
+        Health health = Scenes.Add<Health>(dummy, "MaximumHealth", 100f, "MaximumShield", 30f, "ShieldRechargeDelay", 0.5f, "ShieldRechargeRate", 10f,
             "DamageScalerValue", 2f, "ScalerType", Health.DamageScalerType.MULTIPLIER, "EnemyType", ENEMY.Greeblet);
         Engine.Step();
         Func<string[]> numbers = () => Object.FindObjectsOfType<UnityEngine.UI.Text>().Select(t => t.text).ToArray();
@@ -578,5 +608,13 @@ public class WorldTests : IDisposable
         health.GodMode = true;
         health.DecreaseHealth(10);
         Assert.Equal(48, health.CurrentHealth);
+
+        // After the delay the shield refills with one recharge sound, not one a frame.
+        AkSoundEngine.PostedEvents.Clear();
+        for (int i = 0; i < 60; i++)
+        {
+            Engine.Step();
+        }
+        Assert.Equal(1, AkSoundEngine.PostedEvents.Count(e => e == "Play_FreqSweepSqr"));
     }
 }
