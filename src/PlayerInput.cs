@@ -219,9 +219,7 @@ public class PlayerInput : InputBase
             // length of at most 1.
             Movement = Random.onUnitSphere;
             Look = Random.onUnitSphere;
-            // Random.value * 2 is zero only when Random.value is exactly 0, so Shoot is
-            // effectively always true here.
-            Shoot = Convert.ToBoolean(Random.value * 2f);
+            Shoot = Convert.ToBoolean(Random.Range(0, 2));
             LastInputUpdate = 0;
             Interact = Convert.ToBoolean(Random.Range(0, 2));
             return;

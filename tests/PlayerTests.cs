@@ -255,7 +255,7 @@ public class PlayerTests : IDisposable
         Assert.False(health.IsDead);
         Assert.Equal(100f, Info(0, PlayerData.Values.Health));
         play.Feed("0.1 KeypadEnter");
-        Assert.True(P(0).GetComponent<PlayerInput>().Shoot);
+        Assert.NotEqual(Vector3.zero, P(0).GetComponent<PlayerInput>().Movement);
         play.Feed("0.1 Keypad1");
         Assert.DoesNotContain(false, PlanetData.planetsCleared);
     }
