@@ -209,7 +209,7 @@ public class WorldTests : IDisposable
         Assert.True(windingUp());
         creature.GetComponent<Health>().SetHealthToValue(0);
         hurt = false;
-        for (int i = 0; i < 20; i++) { play.Feed("0.1"); Console.Error.WriteLine("DBG " + State(creature) + " " + hurt + " " + Vector3.Distance(creature.transform.position, PlayerData.Players[0].transform.position) + " " + Vector3.Angle(creature.transform.forward, PlayerData.Players[0].transform.position - creature.transform.position)); }
+        play.Feed("2");
         Assert.False(hurt);
     }
 
