@@ -151,7 +151,7 @@ public class EnemyInput : InputBase
 		// A distance of zero turns the obstacle check off.
 		if (ForwardCheckDistance == 0)
 			return;
-		LayerMask mask = (LayerMask)1 << 10;
+		LayerMask mask = 1 << 10;
 
 		// The ray starts half a unit up, and its length scales with this object's z scale: a
 		// distance of 2 at scale 1.5 casts 3. Only layer 10 counts.

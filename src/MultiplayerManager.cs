@@ -109,7 +109,7 @@ public class MultiplayerManager : MonoBehaviour
     private void SetCanvasProperties(int playerIndex, float Xmin, float Xmax, float Ymin, float Ymax)
     {
         //get the canvas itself, set is as it's parent
-        PlayerHuds[playerIndex].SetParent((GetComponentInChildren<Canvas>()).gameObject.transform, true);
+        PlayerHuds[playerIndex].SetParent(GetComponentInChildren<Canvas>().gameObject.transform, true);
 
         //set the properties of th hud
         PlayerHuds[playerIndex].anchorMin = new Vector2(Xmin, Ymin);
@@ -154,7 +154,7 @@ public class MultiplayerManager : MonoBehaviour
 
         HUDController hud = PlayerHuds[PlayersInWorld.Count].GetComponent<HUDController>();
         hud.PlayerIndex = PlayersInWorld.Count;
-        newPlayer.GetComponent<PlayerHud>().HudObject = (RectTransform)PlayerHuds[PlayersInWorld.Count];
+        newPlayer.GetComponent<PlayerHud>().HudObject = PlayerHuds[PlayersInWorld.Count];
 
         // Add Player to Players List
         PlayersInWorld.Add(newPlayer);
@@ -188,7 +188,7 @@ public class MultiplayerManager : MonoBehaviour
                 }
                 else if (PlayersInWorld.Count == 2)
                 {
-                    cam.GetComponent<SplitScreen>().ScreenPosition = SplitScreen.Position.BottomLeft; ;
+                    cam.GetComponent<SplitScreen>().ScreenPosition = SplitScreen.Position.BottomLeft;
                 }
                 else
                 {
