@@ -241,10 +241,10 @@ public class Health : MonoBehaviour
         }
 
         // The number shows the scaled damage, floored. RespectPlanet must be present.
-        GameObject text = Instantiate(TextPrefab, transform.position + transform.up, transform.rotation) as GameObject;
-        text.transform.GetChild(0).GetComponent<Text>().text = Mathf.Floor(damage_).ToString();
-        text.GetComponent<Rigidbody>().velocity = Vector3.RotateTowards(transform.up, Random.insideUnitSphere, Random.Range(0.0f, Mathf.Deg2Rad * 30.0f), 0.0f) * 15.0f;
-        text.GetComponent<RespectPlanet>().Planet = RespectPlanet.Planet;
+        GameObject damageNumber = Instantiate(TextPrefab, transform.position + transform.up, transform.rotation) as GameObject;
+        damageNumber.transform.GetChild(0).GetComponent<Text>().text = Mathf.Floor(damage_).ToString();
+        damageNumber.GetComponent<Rigidbody>().velocity = Vector3.RotateTowards(transform.up, Random.insideUnitSphere, Random.Range(0.0f, Mathf.Deg2Rad * 30.0f), 0.0f) * 15.0f;
+        damageNumber.GetComponent<RespectPlanet>().Planet = RespectPlanet.Planet;
 
         float newHealth = CurrentHealth - damage_;
         CurrentHealth = Mathf.Clamp(newHealth, 0.0f, MaximumHealth);

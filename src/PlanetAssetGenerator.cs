@@ -147,40 +147,40 @@ public class PlanetAssetGenerator : MonoBehaviour
             objectLocs.Add(loc);
 
 
-            GameObject Location = null;
+            GameObject detailPrefab = null;
             switch (assetTypeGenerate)
             {
                 case 0:
-                    Location = GroupOne_DetailObjects[Random.Range(0, GroupOne_DetailObjects.Length)];
+                    detailPrefab = GroupOne_DetailObjects[Random.Range(0, GroupOne_DetailObjects.Length)];
                     break;
                 case 1:
-                    Location = GroupTwo_DetailObjects[Random.Range(0, GroupTwo_DetailObjects.Length)];
+                    detailPrefab = GroupTwo_DetailObjects[Random.Range(0, GroupTwo_DetailObjects.Length)];
                     break;
                 case 2:
-                    Location = GroupThree_DetailObjects[Random.Range(0, GroupThree_DetailObjects.Length)];
+                    detailPrefab = GroupThree_DetailObjects[Random.Range(0, GroupThree_DetailObjects.Length)];
                     break;
                 case 3:
-                    Location = GroupFour_DetailObjects[Random.Range(0, GroupFour_DetailObjects.Length)];
+                    detailPrefab = GroupFour_DetailObjects[Random.Range(0, GroupFour_DetailObjects.Length)];
                     break;
 			}
 			// Positions so far are relative to the planet centre; this makes them world positions.
 			genPos += planetOrigin.GetComponent<Transform>().position;
-			GameObject objectPlaced = (GameObject)Instantiate(Location, genPos, UnityEngine.Random.rotationUniform);
+			GameObject objectPlaced = (GameObject)Instantiate(detailPrefab, genPos, UnityEngine.Random.rotationUniform);
             objectPlaced.transform.localScale = new Vector3(objectPlaced.transform.localScale.x * scl, objectPlaced.transform.localScale.y * scl, objectPlaced.transform.localScale.z * scl);
             Vector3 up = planetOrigin.transform.position - objectPlaced.transform.position;
             // Keeps the random heading but aligns the object's up with the outward normal.
             objectPlaced.transform.LookAt(objectPlaced.transform.position + Vector3.ProjectOnPlane(objectPlaced.transform.forward, up), -up);
 
-            EnvironmentObject component = objectPlaced.GetComponent<EnvironmentObject>();
+            EnvironmentObject environmentObject = objectPlaced.GetComponent<EnvironmentObject>();
             // The material getter instantiates a per-object material copy, so each placed object
             // keeps its own tint.
-            component.ObjectMeshRenderer.material.SetColor("_Color", Color.HSVToRGB(hue, component.ObjectSaturation, component.ObjectValue));
-            component.ObjectMeshRenderer.material.SetColor("_EmissionColor", Color.HSVToRGB(hue, component.ObjectSaturation * component.ObjectEmissiveMultiplier, component.ObjectValue * component.ObjectEmissiveMultiplier));
+            environmentObject.ObjectMeshRenderer.material.SetColor("_Color", Color.HSVToRGB(hue, environmentObject.ObjectSaturation, environmentObject.ObjectValue));
+            environmentObject.ObjectMeshRenderer.material.SetColor("_EmissionColor", Color.HSVToRGB(hue, environmentObject.ObjectSaturation * environmentObject.ObjectEmissiveMultiplier, environmentObject.ObjectValue * environmentObject.ObjectEmissiveMultiplier));
 
-            if(component.DirtMeshRenderer != null )
+            if(environmentObject.DirtMeshRenderer != null )
             {
-                component.DirtMeshRenderer.material.SetColor("_Color", Color.HSVToRGB(hue, component.DirtSaturation, component.DirtValue));
-                component.DirtMeshRenderer.material.SetColor("_EmissionColor", Color.HSVToRGB(hue, component.DirtSaturation * component.DirtEmissiveMultiplier, component.DirtValue * component.DirtEmissiveMultiplier));
+                environmentObject.DirtMeshRenderer.material.SetColor("_Color", Color.HSVToRGB(hue, environmentObject.DirtSaturation, environmentObject.DirtValue));
+                environmentObject.DirtMeshRenderer.material.SetColor("_EmissionColor", Color.HSVToRGB(hue, environmentObject.DirtSaturation * environmentObject.DirtEmissiveMultiplier, environmentObject.DirtValue * environmentObject.DirtEmissiveMultiplier));
             }
 
             switch (assetTypeGenerate)

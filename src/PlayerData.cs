@@ -324,8 +324,8 @@ public static class PlayerData
     /// </summary>
     /// <param name="playerIndex"></param>
     /// <param name="infoObject"></param>
-    /// <param name="newValue"></param>
-    public static void IncreaseInfo(int playerIndex, Values infoObject, float newValue)
+    /// <param name="amount"></param>
+    public static void IncreaseInfo(int playerIndex, Values infoObject, float amount)
     {
 		switch (infoObject)
 		{
@@ -333,27 +333,27 @@ public static class PlayerData
 				float oldHealth = Health[playerIndex];
 				// The amount is added to the current value, so a negative amount lowers it. For
 				// example, 100 health plus -30 gives 70, and listeners receive (70, 100).
-				Health[playerIndex] += newValue;
+				Health[playerIndex] += amount;
 				HealthDelegates[playerIndex](Health[playerIndex], oldHealth);
 				break;
 			case Values.Shield:
 				float oldShield = Shield[playerIndex];
-				Shield[playerIndex] += newValue;
+				Shield[playerIndex] += amount;
 				ShieldDelegates[playerIndex](Shield[playerIndex], oldShield);
 				break;
 			case Values.Loot:
 				float oldLoot = Loot[playerIndex];
-				Loot[playerIndex] += newValue;
+				Loot[playerIndex] += amount;
 				LootDelegates[playerIndex](Loot[playerIndex], oldLoot);
 				break;
 			case Values.Heat:
 				float oldHeat = Heat[playerIndex];
-				Heat[playerIndex] += newValue;
+				Heat[playerIndex] += amount;
 				HeatDelegates[playerIndex](Heat[playerIndex], oldHeat);
 				break;
 			case Values.Charge:
 				float oldCharge = Charge[playerIndex];
-				Charge[playerIndex] += newValue;
+				Charge[playerIndex] += amount;
 				ChargeDelegates[playerIndex](Charge[playerIndex], oldCharge);
 				break;
 			default:

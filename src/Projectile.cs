@@ -87,9 +87,9 @@ public class Projectile : MonoBehaviour
                 movement.Stun(StunTime);
                 // Drops the part of the velocity along the planet direction, so knockback pushes
                 // along the surface rather than into or off the planet.
-                Vector3 VecToCenter = Vector3.ProjectOnPlane(Rigidbody.velocity, -RespectPlanet.VecToPlanet);
+                Vector3 surfaceVelocity = Vector3.ProjectOnPlane(Rigidbody.velocity, -RespectPlanet.VecToPlanet);
                 // A KnockbackResistance of 1 cancels the push and values above 1 reverse it.
-                targetRigidbody.velocity += VecToCenter * Knockback * (1f - movement.KnockbackResistance);
+                targetRigidbody.velocity += surfaceVelocity * Knockback * (1f - movement.KnockbackResistance);
             }
             
         }

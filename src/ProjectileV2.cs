@@ -246,8 +246,8 @@ public class ProjectileV2 : MonoBehaviour
                 // Knockback follows the projectile's facing flattened onto the surface, as the
                 // velocity has already bounced off the target in a collision; normalized, so its
                 // strength is Knockback alone, not scaled by speed.
-                Vector3 VecToCenter = Vector3.ProjectOnPlane(transform.forward, -planetVec);
-                targetRigidBody.velocity += VecToCenter.normalized * Knockback;
+                Vector3 knockbackDirection = Vector3.ProjectOnPlane(transform.forward, -planetVec);
+                targetRigidBody.velocity += knockbackDirection.normalized * Knockback;
             }
 
 

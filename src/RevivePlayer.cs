@@ -59,9 +59,9 @@ public class RevivePlayer : MonoBehaviour
             {
                 // This points from the downed player toward the planet, so subtracting it places
                 // the indicator HeightOffset away from the planet.
-                Vector3 rightAngle = (transform.root.GetComponent<RespectPlanet>().Planet.transform.position - dude.transform.root.position);
-                myNotification[dude.PlayerIndex] = Instantiate(NotificationPrefab, dude.transform.root.position - rightAngle.normalized * HeightOffset, transform.rotation) as GameObject;
-                myNotification[dude.PlayerIndex].GetComponent<BillboardRevive>().Setup(-rightAngle.normalized, transform.root.GetComponent<CameraTarget>().CameraManager.Camera.transform, otherHaveLoot, InteractRadius * 1.41f, transform.root);
+                Vector3 toPlanet = (transform.root.GetComponent<RespectPlanet>().Planet.transform.position - dude.transform.root.position);
+                myNotification[dude.PlayerIndex] = Instantiate(NotificationPrefab, dude.transform.root.position - toPlanet.normalized * HeightOffset, transform.rotation) as GameObject;
+                myNotification[dude.PlayerIndex].GetComponent<BillboardRevive>().Setup(-toPlanet.normalized, transform.root.GetComponent<CameraTarget>().CameraManager.Camera.transform, otherHaveLoot, InteractRadius * 1.41f, transform.root);
             }
 
             // One press revives every dead player in range in the same frame. Revive clears IsDead

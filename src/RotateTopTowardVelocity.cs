@@ -30,10 +30,10 @@ public class RotateTopTowardVelocity : MonoBehaviour
             return;
         }
         float RotationInRadians = Mathf.Clamp01( mag / MaxVelocityMagnitude ) * Mathf.Deg2Rad * MaxRotation;
-        Vector3 newForward = Vector3.RotateTowards( transform.root.up, rb.velocity / mag, RotationInRadians, 0 );
+        Vector3 newUp = Vector3.RotateTowards( transform.root.up, rb.velocity / mag, RotationInRadians, 0 );
         // The tilted vector becomes this object's up, and forward lies perpendicular to it and to
         // the root's right.
-        Quaternion targetRotation = Quaternion.LookRotation( Vector3.Cross( transform.root.right, newForward ), newForward );
+        Quaternion targetRotation = Quaternion.LookRotation( Vector3.Cross( transform.root.right, newUp ), newUp );
 
         transform.rotation = Quaternion.Lerp( transform.rotation, targetRotation, Time.deltaTime * Speed );
 

@@ -261,12 +261,12 @@ public class SolarSystemManager : MonoBehaviour
             fDistCounter += (0.4f / iNumPlanets);
             if (fDistCounter > 0.4f)
                 fDistCounter -= 0.4f;
-            float blah = fDistCounter + starHue;
-            if (blah > 1)
-                blah--;
-            if (blah < 0)
-                blah++;
-            PlanetData.planetHues.Add(blah);
+            float hue = fDistCounter + starHue;
+            if (hue > 1)
+                hue--;
+            if (hue < 0)
+                hue++;
+            PlanetData.planetHues.Add(hue);
         }
     }
 
@@ -277,27 +277,27 @@ public class SolarSystemManager : MonoBehaviour
     GameObject CreatePlanet(Vector2 pos, float radius, float yOff)
     {
         int index = UnityEngine.Random.Range(0, planetPrefabs.Length);
-        GameObject a = GameObject.Instantiate(planetPrefabs[index]);
-        a.name = "GeneratedPlanet" + SolarSystem.Count.ToString();
+        GameObject planet = GameObject.Instantiate(planetPrefabs[index]);
+        planet.name = "GeneratedPlanet" + SolarSystem.Count.ToString();
 
-        Transform t = a.GetComponent<Transform>();
+        Transform t = planet.GetComponent<Transform>();
         t.localScale = new Vector3(radius, radius, radius);
         t.position = new Vector3(pos.x, yOff, pos.y);
 
         if (PlanetMaterials.Length > 0)
         {
             Material randomMaterial = PlanetMaterials[UnityEngine.Random.Range(0, PlanetMaterials.Length)];
-            a.GetComponent<MeshRenderer>().material = randomMaterial;
+            planet.GetComponent<MeshRenderer>().material = randomMaterial;
         }
         // Sets the color of the planet based on its value in hsv
         float hue = PlanetData.planetHues[SolarSystem.Count];
         // Emission uses the same hue, with saturation and value scaled by emissionMultiplier.
-        a.GetComponent<MeshRenderer>().material.SetColor("_Color", Color.HSVToRGB(hue, planetSaturation, planetValue));
-        a.GetComponent<MeshRenderer>().material.SetColor("_EmissionColor", Color.HSVToRGB(hue, planetSaturation * emissionMultiplier, planetValue * emissionMultiplier));
+        planet.GetComponent<MeshRenderer>().material.SetColor("_Color", Color.HSVToRGB(hue, planetSaturation, planetValue));
+        planet.GetComponent<MeshRenderer>().material.SetColor("_EmissionColor", Color.HSVToRGB(hue, planetSaturation * emissionMultiplier, planetValue * emissionMultiplier));
 
-        a.GetComponent<PlanetAssetGenerator>().GenerateAssets(hue);
+        planet.GetComponent<PlanetAssetGenerator>().GenerateAssets(hue);
 
-        return a;
+        return planet;
     }
 
     /// <summary>

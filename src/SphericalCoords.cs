@@ -34,14 +34,14 @@ public class SphericalCoords
     {
         Vector3 lhs;
 
-        float sinAzim = Mathf.Cos(az);
-        float cosAzim = Mathf.Sin(az);
-        float sinPolar = Mathf.Cos(po);
-        float cosPolar = Mathf.Sin(po);
+        float cosAzim = Mathf.Cos(az);
+        float sinAzim = Mathf.Sin(az);
+        float cosPolar = Mathf.Cos(po);
+        float sinPolar = Mathf.Sin(po);
 
-        lhs.x = r * sinAzim * cosPolar;
-        lhs.y = r * cosAzim * cosPolar;
-        lhs.z = r * sinPolar;
+        lhs.x = r * cosAzim * sinPolar;
+        lhs.y = r * sinAzim * sinPolar;
+        lhs.z = r * cosPolar;
 
         return lhs;
     }
