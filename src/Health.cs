@@ -192,7 +192,7 @@ public class Health : MonoBehaviour
     public void IncreaseHealth(float Health_)
     {
         float newHealth = CurrentHealth + Health_;
-        CurrentHealth = Mathf.Clamp(CurrentHealth + Health_, 0.0f, MaximumHealth);
+        CurrentHealth = Mathf.Clamp(newHealth, 0.0f, MaximumHealth);
 
         EvaluateHealth();
     }

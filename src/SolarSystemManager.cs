@@ -331,7 +331,6 @@ public class SolarSystemManager : MonoBehaviour
         PlanetData.isJumpable = new List<bool>();
         PlanetData.playerCount = new List<char>();
         PlanetData.enemyCount = new List<List<float>>();
-        PlanetData.enemyCount = new List<List<float>>();
         PlanetData.populationIdeals = new List<List<float>>();
         PlanetData.maxGrowthRates = new List<float>();
         PlanetData.enemySizeOffsets = new List<List<float>>();
@@ -355,7 +354,6 @@ public class SolarSystemManager : MonoBehaviour
 
             // No-op defaults, so invoking an entry before anything subscribes does nothing.
             PlanetData.EnemyDelegates.Add((x, y) => { });
-            PlanetData.PlanetClearedDelegates.Add(() => { });
             PlanetData.PlanetClearedDelegates.Add(() => { });
             PlanetData.PlayersOnPlanetDelegates.Add(x => { });
             PlanetData.PlayersOnPlanet.Add(new bool[4]);

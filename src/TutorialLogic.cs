@@ -85,9 +85,6 @@ public class TutorialLogic : MonoBehaviour
         if (PlayerInput.ChangeCamZoomState) Objectives[TUTORIAL_OBJECTIVES.ZOOM] = true;
         if (PlayerInput.Shoot) Objectives[TUTORIAL_OBJECTIVES.SHOOT] = true;
         if (GamePadInput.GetInputTriggered(player.PlayerIndex, GamePadButton.Y)) Objectives[TUTORIAL_OBJECTIVES.SWITCH] = true;
-        if (GamePadInput.GetInputTriggered(player.PlayerIndex, GamePadButton.Y)) Objectives[TUTORIAL_OBJECTIVES.SWITCH] = true;
-        if (GamePadInput.GetInputTriggered(player.PlayerIndex, GamePadButton.Y)) Objectives[TUTORIAL_OBJECTIVES.SWITCH] = true;
-        if (GamePadInput.GetInputTriggered(player.PlayerIndex, GamePadButton.Y)) Objectives[TUTORIAL_OBJECTIVES.SWITCH] = true;
         if (GamePadInput.GetInputTriggered(player.PlayerIndex, GamePadButton.B)) Objectives[TUTORIAL_OBJECTIVES.PLANET_TRANS] = true;
     }
 
