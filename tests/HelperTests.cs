@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 20: the effect and helper scripts, each on an object in the loaded main menu.</summary>
+/// <summary>The effect and helper scripts, each on an object in the loaded main menu.</summary>
 public class HelperTests
 {
     readonly Play play = new Play("MainMenu");
